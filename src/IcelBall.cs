@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A pooled object with no behaviour beyond BMRecycler.
+/// </summary>
+public class IcelBall : BMRecycler {
+}

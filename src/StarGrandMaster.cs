@@ -1,0 +1,39 @@
+using UnityEngine;
+using DataBuilder;
+
+/// <summary>
+/// Achieved at a total of at least 1000 stars.
+/// </summary>
+public class StarGrandMaster : PriveLio.LocalAchievement.Achievement {
+  
+  public override string ID{get{return "StarGrandMaster";}}
+  public override string Title{get{return "STAR GRAND MASTER";}}
+  public override string Description{get{return "COLLECT 1000 STARS";}}
+  public override int RewardCount{get{return 200;}}
+  
+  protected override bool IsAchieved{
+    get{
+      return DataContainer<Data.Root>.Data.TotalStarCount >= 1000;
+    }
+  }
+	
+	public override void BeginTracking ()
+	{
+	  JMFRelay.dlgOnGameOver += OnGameOver;
+	}
+  public override void EndTracking ()
+  {
+    JMFRelay.dlgOnGameOver -= OnGameOver;
+  }
+  
+  /// <summary>
+  /// Checked only after a won game, using the total as it stands at that point.
+  /// </summary>
+  private int OnGameOver (bool isWin, int grade, int score)
+  {
+    if(isWin && DataContainer<Data.Root>.Data.TotalStarCount >= 1000){
+      State = PriveLio.LocalAchievement.STATE.ACHIEVED;
+    }
+    return 0;
+  }
+}

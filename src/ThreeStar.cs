@@ -1,0 +1,46 @@
+using UnityEngine;
+using DataBuilder;
+
+/// <summary>
+/// Achieved when any level has a saved grade of exactly 3.
+/// </summary>
+public class ThreeStar : PriveLio.LocalAchievement.Achievement {
+  
+  public override string ID{get{return "ThreeStar";}}
+  public override string Title{get{return "THREE STAR";}}
+  public override string Description{get{return "GET 3 STARS IN ANY LEVEL";}}
+  public override int RewardCount{get{return 15;}}
+  
+  protected override bool IsAchieved{
+    get{
+      for(int i = 0; i < DataContainer<Data.Root>.Data.themes.Length; i ++){
+        for(int l = 0; l < DataContainer<Data.Root>.Data.themes[i].levels.Length; l ++){
+          if(DataContainer<Data.Root>.Data.themes[i].levels[l].record.Grade == 3){
+            return true;
+          }
+        }
+      }
+      return false;
+    }
+  }
+	
+	public override void BeginTracking ()
+	{
+	  JMFRelay.dlgOnGameOver += OnGameOver;
+	}
+  public override void EndTracking ()
+  {
+    JMFRelay.dlgOnGameOver -= OnGameOver;
+  }
+  
+  /// <summary>
+  /// Only a won game with grade 3 counts. The return value is always 0.
+  /// </summary>
+  private int OnGameOver (bool isWin, int grade, int score)
+  {
+    if(isWin && grade == 3){
+      State = PriveLio.LocalAchievement.STATE.ACHIEVED;
+    }
+    return 0;
+  }
+}
