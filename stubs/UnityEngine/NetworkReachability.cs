@@ -1,0 +1,10 @@
+// Stand-in for Unity's engine (UnityEngine).
+namespace UnityEngine
+{
+    public enum NetworkReachability
+    {
+        NotReachable,
+        ReachableViaCarrierDataNetwork,
+        ReachableViaLocalAreaNetwork
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Unity's engine (UnityEngine).
+namespace UnityEngine
+{
+    public enum SendMessageOptions
+    {
+        RequireReceiver,
+        DontRequireReceiver
+    }
+}

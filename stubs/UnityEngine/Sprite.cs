@@ -1,0 +1,7 @@
+// Stand-in for Unity's engine (UnityEngine): a blank sprite; no art is loaded.
+namespace UnityEngine
+{
+    public class Sprite : Object
+    {
+    }
+}
