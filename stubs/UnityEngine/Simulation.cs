@@ -16,6 +16,7 @@ namespace UnityEngine
 
         static string home;
         static Alert alert;
+        static DateTime startedAt = DateTime.Now;
 
         /// <summary>
         /// One frame's length in seconds.
@@ -44,6 +45,15 @@ namespace UnityEngine
                     home = Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_HOME") ?? "home");
                 return home;
             }
+        }
+
+        /// <summary>
+        /// The device's clock: the local time when the world was started or cleared, moved on by the
+        /// simulated clock. Stand-ins that keep dates (schedules, alarms) read this.
+        /// </summary>
+        public static DateTime Now
+        {
+            get { return startedAt.AddSeconds(Time.unscaledTime); }
         }
 
         /// <summary>
@@ -326,6 +336,7 @@ namespace UnityEngine
             Resources.registry.Clear();
             Input.keysDown.Clear();
             Time.Reset();
+            startedAt = DateTime.Now;
             Random.Reset();
             if (newHome != null)
                 home = Path.GetFullPath(newHome);
