@@ -269,7 +269,7 @@ namespace Example
                 tk2dUIToggleButton toggle = button.GetComponent<tk2dUIToggleButton>() ?? button.AddComponent<tk2dUIToggleButton>();
                 toggle.sendMessageTarget = target;
                 toggle.SendMessageOnToggleMethodName = method;
-                Item(button).SimulateClick();
+                (toggle.uiItem != null ? toggle.uiItem : Item(button)).SimulateClick();
             }
             else
             {
