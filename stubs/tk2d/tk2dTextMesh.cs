@@ -1,8 +1,6 @@
 // Stand-in for 2D Toolkit (tk2dTextMesh): a text label. No glyphs are drawn: it keeps the text,
 // colour and mesh scale that the game sets (the host prints the text), and Commit rebuilds the
 // "mesh", which here mirrors the colour onto the renderer's material.
-using System.Collections;
-using System.Globalization;
 using UnityEngine;
 
 [RequireComponent(typeof(MeshRenderer))]
@@ -16,7 +14,6 @@ public class tk2dTextMesh : MonoBehaviour
     Vector3 _scale = Vector3.one;
 
     bool needsCommit = true;
-    Coroutine counting;
 
     public string text
     {
@@ -67,68 +64,12 @@ public class tk2dTextMesh : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts the number shown (the digits of the text, 0 if none) up or down to value over
-    /// duration seconds of the simulated clock, committing each step. The number keeps thousands
-    /// separators if the text had them. A count already running stops where it is and the new one
-    /// starts from there; on an inactive label the number is set at once.
+    /// Counts the number shown up or down to value over duration seconds (see
+    /// PriveLio.tk2dTextMeshEx, which does the counting).
     /// </summary>
     public void IncreaseNumberWithAnimation(int value, float duration)
     {
-        if (counting != null)
-        {
-            StopCoroutine(counting);
-            counting = null;
-        }
-        bool grouped = _text.IndexOf(',') >= 0;
-        if (duration <= 0f || !isActiveAndEnabled)
-        {
-            ShowNumber(value, grouped);
-            return;
-        }
-        counting = StartCoroutine(CountTo(ShownNumber(), value, duration, grouped));
-    }
-
-    IEnumerator CountTo(long from, int to, float duration, bool grouped)
-    {
-        float elapsed = 0f;
-        while (elapsed < duration)
-        {
-            ShowNumber((long)System.Math.Round(from + (to - from) * (double)(elapsed / duration)), grouped);
-            yield return null;
-            elapsed += Time.deltaTime;
-        }
-        ShowNumber(to, grouped);
-        counting = null;
-    }
-
-    long ShownNumber()
-    {
-        long number = 0;
-        bool negative = false;
-        bool any = false;
-        foreach (char c in _text)
-        {
-            if (c >= '0' && c <= '9')
-            {
-                number = number * 10 + (c - '0');
-                any = true;
-            }
-            else if (c == '-' && !any)
-            {
-                negative = true;
-            }
-            else if (c != ',' && any)
-            {
-                break;
-            }
-        }
-        return negative ? -number : number;
-    }
-
-    void ShowNumber(long number, bool grouped)
-    {
-        text = grouped ? number.ToString("#,##0", CultureInfo.InvariantCulture) : number.ToString(CultureInfo.InvariantCulture);
-        Commit();
+        PriveLio.tk2dTextMeshEx.IncreaseNumberWithAnimation(this, value, duration);
     }
 
     void Awake()
