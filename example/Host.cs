@@ -129,6 +129,7 @@ namespace Example
             foreach (GameObject root in Roots())
             {
                 Print("[" + root.name + "]");
+                PrintParts(root.name, root);
                 foreach (KeyValuePair<string, GameObject> item in Walk(root))
                 {
                     GameObject go = item.Value;
@@ -138,11 +139,51 @@ namespace Example
                     TextMesh text = go.GetComponent<TextMesh>();
                     if (text != null)
                         Print("  " + item.Key + ": \"" + Flat(text.text) + "\"");
-                    tk2dUIToggleButton toggle = go.GetComponent<tk2dUIToggleButton>();
-                    if (toggle != null)
-                        Print("  " + item.Key + ": " + (toggle.IsOn ? "[on]" : "[off]"));
+                    PrintParts(item.Key, go);
+                }
+                // Toggles show their state even while their menu is closed.
+                foreach (tk2dUIToggleButton toggle in root.GetComponentsInChildren<tk2dUIToggleButton>(true))
+                    Print("  " + Path(root, toggle.gameObject) + ": " + (toggle.IsOn ? "[on]" : "[off]") + (toggle.gameObject.activeInHierarchy ? string.Empty : " (hidden)"));
+            }
+        }
+
+        static string Path(GameObject root, GameObject go)
+        {
+            string path = go.name;
+            for (Transform t = go.transform.parent; t != null && t != root.transform; t = t.parent)
+                path = t.name + "/" + path;
+            return path;
+        }
+
+        /// <summary>
+        /// Which of the game's objects that a handler or part binds (badges, covers, states) are
+        /// shown and which hidden.
+        /// </summary>
+        static void PrintParts(string path, GameObject go)
+        {
+            List<string> shown = new List<string>();
+            List<string> hidden = new List<string>();
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+            {
+                if (mb.GetType().Assembly != typeof(Boot).Assembly)
+                    continue;
+                foreach (FieldInfo field in mb.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                {
+                    object value = field.GetValue(mb);
+                    IEnumerable<GameObject> parts = value is GameObject ? new[] { (GameObject)value } : value as IEnumerable<GameObject>;
+                    if (parts == null)
+                        continue;
+                    int i = 0;
+                    foreach (GameObject part in parts.ToList())
+                    {
+                        string name = value is GameObject ? field.Name : field.Name + "[" + i++ + "]";
+                        if (part != null)
+                            (part.activeSelf ? shown : hidden).Add(name);
+                    }
                 }
             }
+            if (shown.Count + hidden.Count > 0)
+                Print("  " + path + ": shown [" + string.Join(", ", shown) + "] hidden [" + string.Join(", ", hidden) + "]");
         }
 
         static string Flat(string text)

@@ -24,6 +24,14 @@ namespace Example
             return prefab.transform.Find(path).gameObject;
         }
 
+        /// <summary>
+        /// Moves a bound child under another, as the scene's layout has it.
+        /// </summary>
+        static void Nest(GameObject prefab, string path, string parentPath)
+        {
+            Child(prefab, path).transform.SetParent(Child(prefab, parentPath).transform, false);
+        }
+
         static void Add(GameObject prefab, string path, Type component, Dictionary<string, int> lengths = null)
         {
             Simulation.Attach(Child(prefab, path), component, lengths);
@@ -31,11 +39,14 @@ namespace Example
 
         public static void Register()
         {
-            // The main scene: the first two sub menus hold the SFX and BGM toggles.
+            // The main scene: the sub menus start closed; the first two hold the SFX and BGM toggles.
             GameObject main = Simulation.RegisterPrefab("MainScene", Lengths("subMenus", 4), typeof(MainSceneHandler));
             Add(main, "subMenus[0]", typeof(tk2dUIToggleButton));
             Add(main, "subMenus[1]", typeof(tk2dUIToggleButton));
+            for (int i = 0; i < 4; ++i)
+                Child(main, "subMenus[" + i + "]").SetActive(false);
             Add(main, "playButtonEffect", typeof(ButtonParticle));
+            Nest(main, "saleTimer", "sale");
 
             GameObject daily = Simulation.RegisterPrefab("DailyPopup", Lengths("dailyCells", 9), typeof(DailyPopupHandler));
             for (int i = 0; i < 9; ++i)
