@@ -1,9 +1,9 @@
 // Stand-in for the PriveLio framework (PriveLio): the player's items (coins, boosters, themes,
-// ad-free, ...) counted by string key. It is read from GAME_HOME/wallet.json on first use
-// (an object of key: count, e.g. {"coin": 120, "liner": 1}) and Save writes it back.
+// ad-free, ...) counted by string key. It is kept in PlayerPrefs under "PriveLio.Wallet" (an
+// object of key: count, e.g. {"coin": 120, "liner": 1}): every change is written there, and Save
+// saves PlayerPrefs, as does the game's quit.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text.Json;
 using UnityEngine;
 
@@ -15,14 +15,11 @@ namespace PriveLio
 
         static Wallet()
         {
-            // Forgets what is in memory; the next use reads the file again.
+            // Forgets what is in memory; the next use reads PlayerPrefs again.
             Simulation.Cleared += () => items = null;
         }
 
-        static string FilePath
-        {
-            get { return Path.Combine(Simulation.Home, "wallet.json"); }
-        }
+        const string KEY = "PriveLio.Wallet";
 
         static Dictionary<string, InventoryItem> Items
         {
@@ -37,11 +34,11 @@ namespace PriveLio
         static void Load()
         {
             items = new Dictionary<string, InventoryItem>();
-            if (!File.Exists(FilePath))
+            if (!PlayerPrefs.HasKey(KEY))
                 return;
             try
             {
-                Dictionary<string, int> counts = JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(FilePath));
+                Dictionary<string, int> counts = JsonSerializer.Deserialize<Dictionary<string, int>>(PlayerPrefs.GetString(KEY));
                 if (counts == null)
                     return;
                 foreach (KeyValuePair<string, int> pair in counts)
@@ -49,7 +46,7 @@ namespace PriveLio
             }
             catch (Exception e)
             {
-                Debug.LogError("Wallet: can't read " + FilePath + ": " + e.Message);
+                Debug.LogError("Wallet: can't read " + KEY + ": " + e.Message);
             }
         }
 
@@ -90,6 +87,7 @@ namespace PriveLio
                 Items[itemId] = item;
             }
             item.count += count;
+            Write();
             Debug.Log("Wallet: +" + count + " " + itemId + " (" + (reason ?? "no reason") + "), now " + item.count);
         }
 
@@ -127,21 +125,27 @@ namespace PriveLio
             if (count > 0)
             {
                 item.count -= count;
+                Write();
                 Debug.Log("Wallet: -" + count + " " + itemId + " (" + (reason ?? "no reason") + "), now " + item.count);
             }
             return true;
         }
 
-        /// <summary>
-        /// Writes every count to GAME_HOME/wallet.json.
-        /// </summary>
-        public static void Save()
+        static void Write()
         {
             Dictionary<string, int> counts = new Dictionary<string, int>();
             foreach (KeyValuePair<string, InventoryItem> pair in Items)
                 counts[pair.Key] = pair.Value.count;
-            Directory.CreateDirectory(Simulation.Home);
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(counts, new JsonSerializerOptions { WriteIndented = true }));
+            PlayerPrefs.SetString(KEY, JsonSerializer.Serialize(counts));
+        }
+
+        /// <summary>
+        /// Saves the counts to disk (with the rest of PlayerPrefs).
+        /// </summary>
+        public static void Save()
+        {
+            Write();
+            PlayerPrefs.Save();
         }
     }
 }
