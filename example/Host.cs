@@ -23,6 +23,8 @@ namespace Example
             Prefabs.Register();
             new GameObject("Boot").AddComponent<Boot>();
             Simulation.Step();
+            foreach (string error in Simulation.Errors)
+                Console.Error.WriteLine(error);
         }
 
         /// <summary>
