@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.Json.Serialization;
 using DataBuilder;
 
@@ -51,37 +52,19 @@ namespace Data
         [JsonIgnore]
         public int TotalLevelCount
         {
-            get
-            {
-                int count = 0;
-                for (int i = 0; i < themes.Length; ++i)
-                    count += themes[i].LevelCount;
-                return count;
-            }
+            get { return themes.Sum(theme => theme.LevelCount); }
         }
 
         [JsonIgnore]
         public int TotalStarCount
         {
-            get
-            {
-                int count = 0;
-                for (int i = 0; i < themes.Length; ++i)
-                    count += themes[i].StarCount;
-                return count;
-            }
+            get { return themes.Sum(theme => theme.StarCount); }
         }
 
         [JsonIgnore]
         public int TotalClearedLevelCount
         {
-            get
-            {
-                int count = 0;
-                for (int i = 0; i < themes.Length; ++i)
-                    count += themes[i].ClearedLevelCount;
-                return count;
-            }
+            get { return themes.Sum(theme => theme.ClearedLevelCount); }
         }
 
         /// <summary>
@@ -90,13 +73,7 @@ namespace Data
         [JsonIgnore]
         public int Score
         {
-            get
-            {
-                int score = 0;
-                for (int i = 0; i < themes.Length; ++i)
-                    score += themes[i].Score;
-                return score;
-            }
+            get { return themes.Sum(theme => theme.Score); }
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.Json.Serialization;
 using DataBuilder;
 
@@ -76,16 +77,7 @@ namespace Data
         [JsonIgnore]
         public int ClearedLevelCount
         {
-            get
-            {
-                int count = 0;
-                for (int i = 0; i < levels.Length; ++i)
-                {
-                    if (levels[i].record.Cleared)
-                        count++;
-                }
-                return count;
-            }
+            get { return levels.Count(level => level.record.Cleared); }
         }
 
         /// <summary>
@@ -103,13 +95,7 @@ namespace Data
         [JsonIgnore]
         public int StarCount
         {
-            get
-            {
-                int count = 0;
-                for (int i = 0; i < levels.Length; ++i)
-                    count += levels[i].record.Grade;
-                return count;
-            }
+            get { return levels.Sum(level => level.record.Grade); }
         }
 
         /// <summary>
@@ -118,13 +104,7 @@ namespace Data
         [JsonIgnore]
         public int Score
         {
-            get
-            {
-                int score = 0;
-                for (int i = 0; i < levels.Length; ++i)
-                    score += levels[i].record.Score;
-                return score;
-            }
+            get { return levels.Sum(level => level.record.Score); }
         }
 
         public override string ContextKey

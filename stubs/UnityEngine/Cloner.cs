@@ -82,7 +82,11 @@ namespace UnityEngine
             return clone;
         }
 
-        static bool IsSerialized(FieldInfo f)
+        /// <summary>
+        /// Unity's rule: a public or [SerializeField] instance field that is not readonly,
+        /// [NonSerialized] or a delegate.
+        /// </summary>
+        internal static bool IsSerialized(FieldInfo f)
         {
             if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized)
                 return false;

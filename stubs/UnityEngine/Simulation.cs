@@ -178,7 +178,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                    if (!Cloner.IsSerialized(f))
                         continue;
                     Type ft = f.FieldType;
                     object value = f.GetValue(component);

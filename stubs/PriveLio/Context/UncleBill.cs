@@ -43,13 +43,10 @@ namespace PriveLio.Context
         /// </summary>
         public static ShopItem GetShopItemByID(string id)
         {
-            foreach (ShopItem item in Items)
-            {
-                if (item.id == id)
-                    return item;
-            }
-            Debug.LogWarning("UncleBill: no shop item with id " + id);
-            return null;
+            ShopItem found = Items.Find(item => item.id == id);
+            if (found == null)
+                Debug.LogWarning("UncleBill: no shop item with id " + id);
+            return found;
         }
 
         /// <summary>
@@ -57,13 +54,10 @@ namespace PriveLio.Context
         /// </summary>
         public static ShopItem GetShopItemByPriceID(string priceId)
         {
-            foreach (ShopItem item in Items)
-            {
-                if (item.priceId == priceId)
-                    return item;
-            }
-            Debug.LogWarning("UncleBill: no shop item with price id " + priceId);
-            return null;
+            ShopItem found = Items.Find(item => item.priceId == priceId);
+            if (found == null)
+                Debug.LogWarning("UncleBill: no shop item with price id " + priceId);
+            return found;
         }
 
         static List<ShopItem> LoadCatalogue()
