@@ -11,7 +11,7 @@ namespace Example
     /// Unity's part: the prefabs, the boot object, the frames, and the player's typed commands.
     /// Tests drive the game through this class too.
     /// </summary>
-    public static class Host
+    public static partial class Host
     {
         const BindingFlags Methods = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -143,6 +143,8 @@ namespace Example
                         Print("  " + item.Key + ": \"" + Flat(text.text) + "\"");
                     PrintParts(item.Key, go);
                 }
+                if (root.GetComponent<PlaySceneHandler>() != null)
+                    PrintBoard();
                 // Toggles show their state even while their menu is closed.
                 foreach (tk2dUIToggleButton toggle in root.GetComponentsInChildren<tk2dUIToggleButton>(true))
                     Print("  " + Path(root, toggle.gameObject) + ": " + (toggle.IsOn ? "[on]" : "[off]") + (toggle.gameObject.activeInHierarchy ? string.Empty : " (hidden)"));
@@ -179,7 +181,8 @@ namespace Example
                     foreach (GameObject part in parts.ToList())
                     {
                         string name = value is GameObject ? field.Name : field.Name + "[" + i++ + "]";
-                        if (part != null)
+                        // Prefabs that a part refers to (a kind's skins) are not parts of it.
+                        if (part != null && part.transform.root == go.transform.root)
                             (part.activeSelf ? shown : hidden).Add(name);
                     }
                 }
@@ -341,9 +344,5 @@ namespace Example
         }
         #endregion
 
-        static void Board(string[] words)
-        {
-            Print("no board: the play scene is not open");
-        }
     }
 }

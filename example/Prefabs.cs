@@ -9,7 +9,7 @@ namespace Example
     /// code expects, with a blank child bound to each of its fields (Simulation.Bind), arrays as long
     /// as the code indexes them.
     /// </summary>
-    public static class Prefabs
+    public static partial class Prefabs
     {
         static Dictionary<string, int> Lengths(params object[] pairs)
         {
@@ -60,6 +60,8 @@ namespace Example
             Simulation.RegisterPrefab("MissionHeader", null, typeof(MissionHeader));
             Simulation.RegisterPrefab("MissionCard", Lengths("stateGO", 3, "rewardLabels", 1), typeof(MissionCard), typeof(BoxCollider));
             Simulation.RegisterPrefab("ButtonParticle", Lengths("particleSystems", 1), typeof(ParticlePlayer));
+
+            RegisterPlay();
         }
     }
 }

@@ -293,12 +293,12 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 						achievement.State = STATE.ACHIEVED;
 					}
 					
-					RewardItem item = new RewardItem();
-					item.Type = REWARD_ITEM_TYPE.COIN;
-					item.Count = reward;
-					item.Title = "REWARD!";
-					item.Description = "CONGRATULATION!\nYOU GAIN FREE COINS!";
-					PopupQueue.Show("RewardPopup", item);
+					RewardItem rewardItem = new RewardItem();
+					rewardItem.Type = REWARD_ITEM_TYPE.COIN;
+					rewardItem.Count = reward;
+					rewardItem.Title = "REWARD!";
+					rewardItem.Description = "CONGRATULATION!\nYOU GAIN FREE COINS!";
+					PopupQueue.Show("RewardPopup", rewardItem);
 				}
 				else
 				{

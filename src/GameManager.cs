@@ -766,11 +766,11 @@ public class GameManager : MonoBehaviour
         this[pt].panel.IsImmortal = false;
     }
 
-    public void MergePieces(Point ptA, Point ptB, bool both)
+    public void MergePieces(Point ptA, Point ptB, bool both = false)
     {
         StartCoroutine(MergePiecesRoutine(this[ptA], this[ptB], both));
     }
-    public void MergePieces(Board bdA, Board bdB, bool both)
+    public void MergePieces(Board bdA, Board bdB, bool both = false)
     {
         StartCoroutine(MergePiecesRoutine(bdA, bdB, both));
     }

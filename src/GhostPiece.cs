@@ -53,7 +53,7 @@ public class GhostPiece : PieceDefinition {
     /// </summary>
     IEnumerator CoActivate(Board _board) {
 		var candidates = new List<Board>();
-		foreach(var b in GM.Boards) {
+		foreach(Board b in GM.Boards) {
 			if(b == _board)
 				continue;
 			

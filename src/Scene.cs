@@ -122,9 +122,8 @@ public class Scene : MonoBehaviour
             while (scene.popups.Count > 0)
                 RemoveTopPopup();
 
-            IGameScene leaving = scene.current.GetComponent<IGameScene>();
-            if (leaving != null)
-                leaving.OnLeaveScene();
+            // Every part of the scene hears that it is left, its handler among them.
+            scene.current.BroadcastMessage("OnLeaveScene", null, SendMessageOptions.DontRequireReceiver);
             Destroy(scene.current);
         }
 

@@ -64,10 +64,9 @@ namespace Data
         public const int TIME_BOMB_PIECE = 12;
         public const int CHAMELEON_PIECE = 13;
         public const int MYSTERY_PIECE = 14;
-        public const int TREASURE_PIECE = 15;
-        public const int ICE_POP_PIECE = 16;
-        public const int ICECREAM_CONE_PIECE = 17;
-        public const int GHOST_PIECE = 18;
+        public const int ICE_POP_PIECE = 15;
+        public const int ICECREAM_CONE_PIECE = 16;
+        public const int GHOST_PIECE = 17;
         #endregion
 
         /// <summary>

@@ -1,10 +1,14 @@
 // Stand-in for the Facebook SDK (FB): the player's Facebook session. Facebook can't be had here,
-// so nobody is logged in until a login exists; the world's Clear logs out.
+// so nobody is logged in until FBHelper's login (of the local user that the settings name); the
+// world's Clear logs out.
 using UnityEngine;
 
 public static class FB
 {
-    static bool loggedIn;
+    /// <summary>
+    /// Set by FBHelper's login, cleared by its Logout.
+    /// </summary>
+    internal static bool loggedIn;
 
     static FB()
     {

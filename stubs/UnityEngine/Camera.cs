@@ -19,6 +19,11 @@ namespace UnityEngine
             }
         }
 
+        public float aspect
+        {
+            get { return pixelWidth / pixelHeight; }
+        }
+
         float UnitsPerPixel
         {
             get { return orthographicSize * 2f / pixelHeight; }

@@ -120,6 +120,15 @@ namespace UnityEngine
             World.SendMessage(this, methodName, null, options);
         }
 
+        /// <summary>
+        /// Sends the message to this object and every active object under it.
+        /// </summary>
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            foreach (Transform t in GetComponentsInChildren<Transform>())
+                World.SendMessage(t.gameObject, methodName, value, SendMessageOptions.DontRequireReceiver);
+        }
+
         public static GameObject Find(string name)
         {
             return World.Objects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);

@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine (UnityEngine): the keys that the host holds down for one frame.
+// Stand-in for Unity's engine (UnityEngine): the keys that the host holds down for one frame, and
+// where the host's touch is on the screen.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,6 +7,8 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+
+        public static Vector3 mousePosition { get; internal set; }
 
         public static bool GetKeyDown(KeyCode key)
         {

@@ -100,6 +100,11 @@ namespace UnityEngine
             World.DestroyNow(obj);
         }
 
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            World.DestroyNow(obj);
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
             // There is one scene only; nothing is unloaded.

@@ -90,6 +90,14 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// Puts the host's touch at a point of the screen (Input.mousePosition).
+        /// </summary>
+        public static void PointAt(Vector3 screenPosition)
+        {
+            Input.mousePosition = screenPosition;
+        }
+
+        /// <summary>
         /// One frame with the key down.
         /// </summary>
         public static void PressKey(KeyCode key)

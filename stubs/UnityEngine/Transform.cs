@@ -97,9 +97,22 @@ namespace UnityEngine
             localRotation = localRotation * Quaternion.Euler(eulers);
         }
 
+        /// <summary>
+        /// Moves along the object's own axes.
+        /// </summary>
+        public void Translate(float x, float y, float z)
+        {
+            position += rotation * new Vector3(x, y, z);
+        }
+
         public void Rotate(Vector3 axis, float angle)
         {
             localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
+        }
+
+        public Transform root
+        {
+            get { return parent == null ? this : parent.root; }
         }
 
         public int childCount { get { return children.Count; } }

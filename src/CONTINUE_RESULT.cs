@@ -1,0 +1,8 @@
+/// <summary>
+/// How the continue popup closed.
+/// </summary>
+public enum CONTINUE_RESULT
+{
+    CLOSE,
+    CONTINUE,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A dispenser of time bombs.
+/// </summary>
+public class CreatorBombPanel : CreatorPanel
+{
+}

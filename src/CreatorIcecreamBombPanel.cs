@@ -1,0 +1,6 @@
+/// <summary>
+/// A dispenser of treasures, else time bombs.
+/// </summary>
+public class CreatorIcecreamBombPanel : CreatorPanel
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A dispenser of treasures.
+/// </summary>
+public class CreatorIcecreamPanel : CreatorPanel
+{
+}

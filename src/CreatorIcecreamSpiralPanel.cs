@@ -1,0 +1,6 @@
+/// <summary>
+/// A dispenser of treasures, else spiral snow.
+/// </summary>
+public class CreatorIcecreamSpiralPanel : CreatorPanel
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A dispenser of spiral snow.
+/// </summary>
+public class CreatorSpiralPanel : CreatorPanel
+{
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// No cell: it holds no piece and pieces fall past it.
+/// </summary>
+public class EmptyPanel : PanelDefinition
+{
+    public override bool hasStartingPiece { get { return false; } }
+
+    public override bool isSwitchable(BoardPanel panel)
+    {
+        return false;
+    }
+}

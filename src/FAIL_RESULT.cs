@@ -1,0 +1,8 @@
+/// <summary>
+/// How the fail popup closed.
+/// </summary>
+public enum FAIL_RESULT
+{
+    CLOSE,
+    REPLAY,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The treasures a treasure level collects.
+/// </summary>
+public enum TREASURE_TYPE
+{
+    ICE_POP,
+    ICECREAM_CONE,
+}

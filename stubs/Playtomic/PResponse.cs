@@ -1,0 +1,5 @@
+// Stand-in for the Playtomic SDK (Playtomic): the server's answer to a request.
+public class PResponse
+{
+    public bool success;
+}
