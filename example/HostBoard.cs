@@ -60,8 +60,8 @@ namespace Example
         }
 
         /// <summary>
-        /// The board from the top row down, a cell as piece, panel and ~ when ice shades it (blank for
-        /// no cell); then the score, what is left of moves or time, the missions and the time bombs.
+        /// The board from the top row down, a cell as ~ when ice shades it, its piece and its panel
+        /// (blank for no cell); then the score, what is left of moves or time, the missions and the time bombs.
         /// </summary>
         static void PrintBoard()
         {
@@ -78,7 +78,7 @@ namespace Example
                     if (b.panel.pnd is EmptyPanel)
                         row += "      ";
                     else
-                        row += " " + PieceCode(b) + PanelCode(b) + (b.panel.shadedDurability > -1 ? "~" : " ");
+                        row += " " + (b.panel.shadedDurability > -1 ? "~" : " ") + PieceCode(b) + PanelCode(b);
                     if (b.pd is TimeBombPiece)
                         bombs.Add(b.PT + " " + b.piece.thisPiece.GetComponent<TimeBomb>().FallBackTime);
                 }

@@ -128,9 +128,7 @@ namespace Example
             }
             foreach (string portal in new[] { "PortalA", "PortalB" })
                 Simulation.Attach((GameObject)Resources.Load(portal), typeof(PortalAnimation));
-            GameObject cave = (GameObject)Resources.Load("CavePanel");
-            Simulation.Attach(cave, typeof(SpriteRenderer));
-            cave.GetComponent<YetiCave>().sprites = Sprites(4);
+            ((GameObject)Resources.Load("CavePanel")).GetComponent<YetiCave>().sprites = Sprites(4);
 
             Simulation.RegisterPrefab("Yeti", null, typeof(Yeti));
             GameObject ball = Simulation.RegisterPrefab("YetiAttackBall", null, typeof(YetiAttackBall), typeof(SpriteRenderer));
@@ -207,7 +205,7 @@ namespace Example
                 string name = count > 1 ? kind + i : kind;
                 skins[i] = (GameObject)Resources.Load(name);
                 if (skins[i] == null || skins[i].GetComponent(component) == null)
-                    skins[i] = Simulation.RegisterPrefab(name, null, component);
+                    skins[i] = Simulation.RegisterPrefab(name, null, component, typeof(SpriteRenderer));
             }
             return skins;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -29,6 +30,9 @@ namespace Game.Tests
         void Start(Action before)
         {
             Simulation.Clear(Home);
+            // The game starts as a new run of the program does: no listener is left from the last.
+            foreach (FieldInfo f in typeof(JMFRelay).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                f.SetValue(null, null);
             Simulation.Output = output;
             if (before != null)
             {
@@ -78,7 +82,7 @@ namespace Game.Tests
 
         public void Dispose()
         {
-            Assert.Empty(Simulation.Errors);
+            Assert.True(Simulation.Errors.Count == 0, string.Join("\n", Simulation.Errors));
             Simulation.Output = Console.Out;
             Simulation.Clear();
             Directory.Delete(Home, true);

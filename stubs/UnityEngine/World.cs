@@ -459,6 +459,9 @@ namespace UnityEngine
         /// </summary>
         internal static void Clear()
         {
+            // As on quitting: every object of the world is disabled and destroyed first.
+            foreach (GameObject go in objects.Where(o => !o.isAsset && !o.isDestroyed && ReferenceEquals(o.transform.parent, null)).ToList())
+                DestroyNow(go);
             foreach (GameObject go in objects)
             {
                 go.isDestroyed = true;

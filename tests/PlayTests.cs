@@ -1,0 +1,210 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The way into play and the board's jobs, typed as a player would type them. A test may lay
+    /// out a level's board as its designer would, in rows from the top as show prints them.
+    /// </summary>
+    public class PlayTests
+    {
+        const string NoMoves = "R Y G R Y G R Y G";
+
+        /// <summary>
+        /// A game on level index of the first theme, the levels before it cleared and the daily
+        /// reward and tutorial seen; setup changes the level's data first.
+        /// </summary>
+        internal static Session Level(int index, Action<Data.Level> setup = null, Action before = null)
+        {
+            return new Session(() =>
+            {
+                Session.DailyTaken();
+                PlayerPrefs.SetInt("Tutorial.0_0", 1);
+                Data.Theme theme = DataContainer<Data.Root>.Data.themes[0];
+                for (int i = 0; i < index; i++)
+                {
+                    theme.levels[i].record.Cleared = true;
+                    theme.levels[i].record.Grade = 1;
+                    theme.levels[i].SaveContext();
+                }
+                if (setup != null)
+                    setup(theme.levels[index]);
+                if (before != null)
+                    before();
+            });
+        }
+
+        /// <summary>
+        /// From the main scene to the board of level index, past its mission ribbon.
+        /// </summary>
+        internal static string Enter(Session game, int index)
+        {
+            return game.Run("click OnClickStart", "wait 2", "click OnClickArea areas[0]", "wait 1", "click OnClick Level#" + index, "wait 1", "click OnClickPlay", "wait 5");
+        }
+
+        /// <summary>
+        /// The board's colours and kinds, a row of nine cells each from the top: a colour letter
+        /// with - | * for a line or bomb jewel, @@ for the rainbow. A row of NoMoves shifted by y
+        /// gives a board without a move.
+        /// </summary>
+        internal static void Layout(Data.Level level, params string[] rows)
+        {
+            level.colors = new int[81];
+            level.pieces = new int[81];
+            for (int row = 0; row < 9; row++)
+            {
+                string[] cells = (rows.Length > row ? rows[row] : Shift(NoMoves, 8 - row)).Split(' ');
+                for (int x = 0; x < 9; x++)
+                {
+                    string cell = cells[x];
+                    level.colors[row * 9 + x] = cell == "@@" ? 1 : "RYGBPO".IndexOf(cell[0]) + 1;
+                    level.pieces[row * 9 + x] = cell == "@@" ? Data.Level.SPECIAL_FIVE_PIECE : cell.Length == 1 ? 0 : "-|*".IndexOf(cell[1]) + 1;
+                }
+            }
+        }
+
+        static string Shift(string row, int by)
+        {
+            string[] cells = row.Split(' ');
+            return string.Join(" ", cells.Select((c, x) => cells[(x + by) % 9]));
+        }
+
+        /// <summary>
+        /// The cell (x, y) of the last board that show printed: shade, piece and panel.
+        /// </summary>
+        internal static string Cell(string shown, int x, int y)
+        {
+            string row = shown.Split('\n').Last(l => l.StartsWith("   " + y + " "));
+            return row.PadRight(6 + 9 * 6).Substring(6 + x * 6, 5).Trim();
+        }
+
+        internal static int Number(string shown, string name)
+        {
+            return int.Parse(Regex.Matches(shown, name + ": (-?\\d+)").Cast<Match>().Last().Groups[1].Value);
+        }
+
+        [Fact]
+        public void PlayIsReachedFromTheMainScene()
+        {
+            using (Session game = new Session(Session.DailyTaken))
+            {
+                string shown = game.Run("click OnClickStart", "wait 2", "show");
+                Assert.Contains("scene: ThemeScene", shown);
+                Assert.Contains("themeName: \"JEWEL ICE\"", shown);
+
+                shown = game.Run("click OnClickArea areas[0]", "wait 1", "click OnClick Level#0", "wait 1", "show");
+                Assert.Contains("scene: LevelScene", shown);
+                Assert.Contains("popups: PlayReadyPopup", shown);
+                Assert.Contains("title: \"LEVEL 1\"", shown);
+                Assert.Contains("missionTexts[0]: \"1000\"", shown);
+
+                shown = game.Run("click OnClickPlay", "wait 2", "show");
+                Assert.Contains("scene: PlayScene", shown);
+                Assert.Contains("popups: RibbonPopup", shown);
+                Assert.Contains("missionBriefing: \"GET 1000 POINTS / IN 20 MOVES!\"", shown);
+                Assert.Contains("board (NULL)", shown);
+
+                // After the ribbon the board plays, and the first level's tutorial shows once.
+                shown = game.Run("wait 3", "show");
+                Assert.DoesNotContain("popups:", shown);
+                Assert.Contains("board (ACTIVE)", shown);
+                Assert.Contains("score: 0, moves left: 20", shown);
+                Assert.Contains("overlay: PlayOverlay, TutorialOverlay", shown);
+                Assert.Contains("overlay: PlayOverlay\n", game.Run("click OnClick", "show"));
+
+                game.Restart();
+                Enter(game, 0);
+                Assert.Contains("overlay: PlayOverlay\n", game.Show());
+            }
+        }
+
+        [Fact]
+        public void SwapsMatchLinesOrSwapBack()
+        {
+            using (Session game = Level(0, level => Layout(level, "R Y G R Y G R G G")))
+            {
+                Enter(game, 0);
+                // Nothing lines up: the pieces go back and no move is spent.
+                string shown = game.Run("swap 0 8 1 8", "wait 1", "show");
+                Assert.Equal("R", Cell(shown, 0, 8));
+                Assert.Equal(20, Number(shown, "moves left"));
+
+                // Three greens in the top row: they go, the score rises and a move is spent.
+                shown = game.Run("swap 6 8 5 8", "wait 3", "show");
+                Assert.Equal(19, Number(shown, "moves left"));
+                Assert.True(Number(shown, "score") > 0);
+                Assert.Equal("R", Cell(shown, 5, 8));
+                Assert.DoesNotContain("..", Cell(shown, 7, 8));
+            }
+
+            // A board without a move is shuffled.
+            using (Session game = Level(0, level => Layout(level)))
+            {
+                string shown = Enter(game, 0) + game.Show();
+                Assert.Contains("sfx change_block", string.Join("\n", Simulation.Log));
+                Assert.NotEqual(Shift(NoMoves, 0), string.Join(" ", Enumerable.Range(0, 9).Select(x => Cell(shown, x, 8))));
+            }
+        }
+
+        [Fact]
+        public void SpecialJewelsAreMadeFiredAndCombined()
+        {
+            // Five in a row makes the rainbow, four a line jewel, an L a bomb, each where the
+            // swapped piece stands.
+            using (Session game = Level(0, level => Layout(level,
+                "R R G R R Y B P O",
+                "Y G R Y G R Y G R",
+                "R Y G R Y G R Y G",
+                "B B Y B P Y G R Y",
+                "Y G B Y G R Y G R",
+                "R O G R Y G R Y G",
+                "G O Y G R Y G R Y",
+                "Y Y O O G R Y G R",
+                "R O G R Y G R Y G")))
+            {
+                Enter(game, 0);
+                Assert.Equal("@@", Cell(game.Run("swap 2 8 2 7", "wait 3", "show"), 2, 8));
+                Assert.Equal("B|", Cell(game.Run("swap 2 5 2 4", "wait 3", "show"), 2, 5));
+                Assert.Equal("O*", Cell(game.Run("swap 1 1 1 0", "wait 3", "show"), 1, 1));
+            }
+
+            // A line jewel and a bomb swapped clear three rows and columns; a line jewel matched
+            // clears its row; the rainbow swapped with a jewel clears its colour.
+            using (Session game = Level(0, level =>
+            {
+                level.isScoreGame = false;
+                level.isSpecialJewelGame = true;
+                level.specialJewels = new int[] { 5, 0, 0, 0, 0, 0, 0, 5, 0 };
+                Layout(level,
+                    "R| B* Y G R Y G R Y",
+                    "Y G R Y G R Y G R",
+                    "R Y G R Y G R Y G",
+                    "G R Y G R G G R Y",
+                    "Y G R Y P Y G G- Y",
+                    "R Y G R Y G R Y G",
+                    "G R Y G R Y G R Y",
+                    "Y G R @@ P R Y G R");
+            }))
+            {
+                Enter(game, 0);
+                string shown = game.Run("swap 5 4 5 5", "wait 4", "show");
+                Assert.Contains("special jewels L 1/5 R 0/5", shown);
+                Assert.Equal(19, Number(shown, "moves left"));
+
+                shown = game.Run("swap 3 1 4 1", "wait 4", "show");
+                Assert.Contains("special jewels L 1/5 R 1/5", shown);
+                Assert.DoesNotContain("@@", shown);
+
+                // The row that the line jewel cleared brought the pair down a row.
+                Assert.Equal("R|", Cell(shown, 0, 7));
+                shown = game.Run("swap 0 7 1 7", "wait 4", "show");
+                Assert.Contains("special jewels L 2/5 R 1/5", shown);
+                Assert.Equal(17, Number(shown, "moves left"));
+            }
+        }
+    }
+}
