@@ -273,22 +273,21 @@ public class WinningConditions : MonoBehaviour
             yield return new WaitForSeconds(0.1f);
         }
 
-        // The line jewels fire one after another, until none is left and the board is still.
+        // The line jewels fire together, and again while the board makes more, until none is left
+        // and the board is still.
         while (true)
         {
-            bool fired = false;
+            List<Board> specials = new List<Board>();
             foreach (Board b in GM.Boards)
             {
                 if (b.isFilled && (b.pd is HorizontalPiece || b.pd is VerticalPiece || b.pd is BombPiece) && !b.piece.markedForDestroy)
-                {
-                    GM.DestroyInTime(b, 0.1f);
-                    fired = true;
-                    break;
-                }
+                    specials.Add(b);
             }
-            yield return new WaitForSeconds(fired ? 0.3f : 0.5f);
-            if (!fired && GM.IsStable)
+            foreach (Board b in specials)
+                GM.DestroyInTime(b, 0.1f);
+            if (specials.Count == 0 && GM.IsStable)
                 break;
+            yield return new WaitForSeconds(specials.Count > 0 ? 1f : 0.5f);
         }
 
         yield return CoGameOver(true, GAMEOVER_REASON.NONE, 0f);

@@ -48,8 +48,8 @@ namespace Game.Tests
 
         /// <summary>
         /// The board's colours and kinds, a row of nine cells each from the top: a colour letter
-        /// with - | * for a line or bomb jewel, @@ for the rainbow. A row of NoMoves shifted by y
-        /// gives a board without a move.
+        /// with - | * p for a line jewel, a bomb or a penguin, @@ for the rainbow, ii for an ice
+        /// pop. A row of NoMoves shifted by y gives a board without a move.
         /// </summary>
         internal static void Layout(Data.Level level, params string[] rows)
         {
@@ -61,8 +61,9 @@ namespace Game.Tests
                 for (int x = 0; x < 9; x++)
                 {
                     string cell = cells[x];
-                    level.colors[row * 9 + x] = cell == "@@" ? 1 : "RYGBPO".IndexOf(cell[0]) + 1;
-                    level.pieces[row * 9 + x] = cell == "@@" ? Data.Level.SPECIAL_FIVE_PIECE : cell.Length == 1 ? 0 : "-|*".IndexOf(cell[1]) + 1;
+                    level.colors[row * 9 + x] = "RYGBPO".IndexOf(cell[0]) + 1;
+                    level.pieces[row * 9 + x] = cell == "@@" ? Data.Level.SPECIAL_FIVE_PIECE : cell == "ii" ? Data.Level.ICE_POP_PIECE
+                        : cell.Length == 1 ? 0 : cell[1] == 'p' ? Data.Level.PENGUIN_PIECE : "-|*".IndexOf(cell[1]) + 1;
                 }
             }
         }
@@ -204,6 +205,68 @@ namespace Game.Tests
                 shown = game.Run("swap 0 7 1 7", "wait 4", "show");
                 Assert.Contains("special jewels L 2/5 R 1/5", shown);
                 Assert.Equal(17, Number(shown, "moves left"));
+            }
+        }
+
+        static void Set(Data.Level level, int[] array, int x, int y, int value)
+        {
+            array[(8 - y) * 9 + x] = value;
+        }
+
+        [Fact]
+        public void EachMissionCountsDownAndEndsTheLevel()
+        {
+            // The swap 6 7 5 7 lines up three greens at x 6 to 8 of row 7; each level's goal is
+            // set within that match's reach.
+            string[] match = { "G R Y G R Y G R Y", "Y G R Y G G R G G" };
+            var missions = new[]
+            {
+                Tuple.Create(0, (Action<Data.Level>)(l => { l.allowedMoves = 1; }), "ScoreProgress/scoreText: \"0\""),
+                Tuple.Create(2, (Action<Data.Level>)(l => l.numToGet = new[] { 0, 0, 3, 0, 0, 0 }), "A/countA: \"3\""),
+                Tuple.Create(3, (Action<Data.Level>)(l => { l.shaded = new int[81]; Set(l, l.shaded, 7, 7, 1); }), "ShadeMission/textMesh: \"1\""),
+                Tuple.Create(4, (Action<Data.Level>)(l => { l.panels = new int[81]; Set(l, l.panels, 7, 6, Data.Level.SNOWMAN_PANEL); }), "SnowmanMission/textMesh: \"1\""),
+                Tuple.Create(5, (Action<Data.Level>)(l => { l.icePop = 1; l.icecreamCone = 0; l.treasureGoal = new[] { 6, 7 }; match[0] = "G R Y G R Y ii R Y"; }), "A/countA: \"1\""),
+                Tuple.Create(6, (Action<Data.Level>)(l => { l.specialJewels = new[] { 1, 0, 0, 0, 0, 0, 0, 0, 0 }; match[1] = "Y G R Y G G R G G-"; }), "A/countA: \"1\""),
+                Tuple.Create(7, (Action<Data.Level>)(l => { l.numberOfPenguin = 1; match[1] = "Y G R Y G G R G Gp"; }), "PenguinMission/textMesh: \"1\""),
+                Tuple.Create(8, (Action<Data.Level>)(l =>
+                {
+                    l.yetiHealth = 1;
+                    l.panels = new int[81];
+                    l.panelInfos = new string[81];
+                    for (int part = 0; part < 4; part++)
+                    {
+                        Set(l, l.panels, 7 + part % 2, 6 - part / 2, Data.Level.CAVE_PANEL);
+                        l.panelInfos[(8 - (6 - part / 2)) * 9 + 7 + part % 2] = part.ToString();
+                    }
+                }), "YetiMission/textMesh: \"1\""),
+            };
+
+            foreach (var mission in missions)
+            {
+                match[0] = "G R Y G R Y G R Y";
+                match[1] = "Y G R Y G G R G G";
+                using (Session game = Level(mission.Item1, level =>
+                {
+                    level.allowedMoves = 2;
+                    level.scoreToReach = new[] { 60, 500, 900 };
+                    mission.Item2(level);
+                    Layout(level, match);
+                }))
+                {
+                    Assert.Contains(mission.Item3, Enter(game, mission.Item1) + game.Show());
+                    string shown = game.Run("swap 6 7 5 7", "wait 10", "show");
+                    Assert.True(!shown.Contains(mission.Item3), mission.Item1 + ": " + shown);
+                    Assert.True(shown.Contains("popups: ClearPopup"), mission.Item1 + ": " + shown);
+                }
+            }
+
+            // A timer level counts down while it is played.
+            using (Session game = Level(1, level => { level.givenTime = 10; level.scoreToReach = new[] { 60, 500, 900 }; Layout(level, match); }))
+            {
+                Enter(game, 1);
+                int left = Number(game.Show(), "time left");
+                Assert.Equal(left - 3, Number(game.Run("swap 6 7 5 7", "wait 3", "show"), "time left"));
+                Assert.Contains("popups: ClearPopup", game.Run("wait 15", "show"));
             }
         }
     }
