@@ -14,12 +14,12 @@ namespace Example
         static readonly string COLORS = "RYGBPO";
 
         /// <summary>
-        /// Two letters for the piece: its colour and kind.
+        /// Two letters for the piece: its colour and kind; .. for a cell waiting for one.
         /// </summary>
         static string PieceCode(Board b)
         {
             if (!b.isFilled)
-                return "..";
+                return b.panel.pnd.hasStartingPiece ? ".." : "  ";
             PieceDefinition pd = b.pd;
             string color = b.piece.slotNum < COLORS.Length ? COLORS[b.piece.slotNum].ToString() : "?";
             if (pd is SpecialFive || pd is SpecialFrogPiece) return pd is SpecialFive ? "@@" : "@f";
@@ -36,7 +36,9 @@ namespace Example
         }
 
         /// <summary>
-        /// Two letters for the panel: its kind and durability (nothing for a plain cell).
+        /// Two letters for the panel: its kind and durability, a portal's setting, a dispenser's
+        /// kind (0 to 6 in the order of Data.Level's indices) or a belt's direction; nothing for a
+        /// plain cell.
         /// </summary>
         static string PanelCode(Board b)
         {
@@ -47,7 +49,7 @@ namespace Example
             if (pnd is SnowmanPanel) return "&" + d;
             if (pnd is CakePanel) return "K" + d;
             if (pnd is SnowPanel) return "S" + d;
-            if (pnd is CreatorPanel) return "C" + Array.IndexOf(JMFUtils.GM.panelTypes, pnd);
+            if (pnd is CreatorPanel) return "C" + (Array.IndexOf(JMFUtils.GM.panelTypes, pnd) - Data.Level.CREATOR_PANEL);
             if (pnd is FactoryPanel) return "M ";
             if (pnd is PortalA || pnd is PortalB) return (pnd is PortalA ? "A" : "B") + b.panel.info;
             if (pnd is CavePanel) return "Y" + ((CavePanel.Info)b.panel.info).Index;

@@ -269,5 +269,105 @@ namespace Game.Tests
                 Assert.Contains("popups: ClearPopup", game.Run("wait 15", "show"));
             }
         }
+
+        /// <summary>
+        /// Level 0 with the mission test's match in its top rows and the given panels, strengths
+        /// and settings at (x, y); ten hammers to hit them with.
+        /// </summary>
+        static Session Panels(params object[] cells)
+        {
+            return Level(0, level =>
+            {
+                Layout(level, "G R Y G R Y G R Y", "Y G R Y G G R G G");
+                level.panels = new int[81];
+                level.strengths = new int[81];
+                level.panelInfos = new string[81];
+                for (int i = 0; i < cells.Length; i += 5)
+                {
+                    int cell = (8 - (int)cells[i + 1]) * 9 + (int)cells[i];
+                    level.panels[cell] = (int)cells[i + 2];
+                    level.strengths[cell] = (int)cells[i + 3];
+                    level.panelInfos[cell] = (string)cells[i + 4];
+                }
+            }, () =>
+            {
+                DataContainer<Data.Root>.Data.gameData.record.HammerUnlocked = true;
+                PriveLio.Wallet.Gain("hammer", 10, "test");
+            });
+        }
+
+        static string Hammer(Session game, int x, int y)
+        {
+            return game.Run("click OnClickHammer hammerItem", "tap " + x + " " + y, "wait 2", "show");
+        }
+
+        [Fact]
+        public void HitsBreakPanelsAStepAtATime()
+        {
+            using (Session game = Panels(
+                1, 0, Data.Level.FROST_PANEL, 2, null,
+                3, 0, Data.Level.CAGE_PANEL, 1, null,
+                5, 0, Data.Level.SNOW_PANEL, 2, null,
+                7, 0, Data.Level.SNOWMAN_PANEL, 1, null,
+                8, 5, Data.Level.CAKE_PANEL, 2, null))
+            {
+                string shown = Enter(game, 0) + game.Show();
+                string frozen = Cell(shown, 1, 0);
+                Assert.EndsWith("#1", frozen);
+                Assert.Equal("[0", Cell(shown, 3, 0).Substring(Cell(shown, 3, 0).Length - 2));
+                Assert.Equal("S1", Cell(shown, 5, 0));
+                Assert.Equal("&0", Cell(shown, 7, 0));
+                Assert.Equal("K1", Cell(shown, 8, 5));
+
+                // Frost and a cage take the hit instead of their piece.
+                shown = Hammer(game, 1, 0);
+                Assert.Equal(frozen.Replace("#1", "#0"), Cell(shown, 1, 0));
+                Assert.Equal(frozen.Replace("#1", string.Empty).Trim(), Cell(Hammer(game, 1, 0), 1, 0));
+                shown = Hammer(game, 3, 0);
+                Assert.Equal(1, Cell(shown, 3, 0).Length);
+
+                // Snow melts a level a hit, then the cell takes a piece.
+                Assert.Equal("S0", Cell(Hammer(game, 5, 0), 5, 0));
+                Assert.Equal(1, Cell(Hammer(game, 5, 0), 5, 0).Length);
+                Assert.Equal(1, Cell(Hammer(game, 7, 0), 7, 0).Length);
+                Assert.Equal("K0", Cell(Hammer(game, 8, 5), 8, 5));
+                Assert.Equal(3, PriveLio.Wallet.GetItemCount("hammer"));
+            }
+        }
+
+        [Fact]
+        public void PiecesPassMoveAndSpreadAsPanelsSay()
+        {
+            object[] cells =
+            {
+                0, 8, Data.Level.CREATOR_PANEL, 0, null,
+                1, 5, Data.Level.EMPTY_PANEL, 0, null,
+                2, 4, Data.Level.PORTAL_A_PANEL, 0, "1",
+                7, 4, Data.Level.PORTAL_B_PANEL, 0, "1",
+                4, 5, Data.Level.FACTORY_PANEL, 0, null,
+            };
+            cells = cells.Concat(Enumerable.Range(0, 9).SelectMany(x => new object[] { x, 2, Data.Level.CONVEYOR_PANEL, 0, x == 0 ? "SR" : x == 8 ? "ER" : "R" })).ToArray();
+            using (Session game = Panels(cells))
+            {
+                string before = Enter(game, 0) + game.Show();
+                Assert.Equal("C0", Cell(before, 0, 8));
+                Assert.Equal(string.Empty, Cell(before, 1, 5));
+
+                // After a move the belt carries its pieces a cell on, the last coming in again at the
+                // start, and a snowman comes out of the factory.
+                string after = game.Run("swap 6 7 5 7", "wait 3", "show");
+                for (int x = 0; x < 9; x++)
+                    Assert.Equal(Cell(before, (x + 8) % 9, 2).Substring(0, 1), Cell(after, x, 2).Substring(0, 1));
+                Assert.Contains("&0", string.Join(" ", new[] { Cell(after, 3, 5), Cell(after, 5, 5), Cell(after, 4, 4), Cell(after, 4, 6) }));
+
+                // Pieces fall past no cell, out of the portal's exit from its entrance, and out of the
+                // dispenser into the cell below it.
+                after = Hammer(game, 1, 4);
+                Assert.Equal(Cell(before, 1, 6).Substring(0, 1), Cell(after, 1, 4).Substring(0, 1));
+                string entrance = Cell(after, 2, 4);
+                Assert.Equal(entrance.Substring(0, 1), Cell(Hammer(game, 7, 4), 7, 4).Substring(0, 1));
+                Assert.Matches("^[RYGBPO]", Cell(Hammer(game, 0, 7), 0, 7));
+            }
+        }
     }
 }
