@@ -49,7 +49,7 @@ namespace Game.Tests
         /// <summary>
         /// The board's colours and kinds, a row of nine cells each from the top: a colour letter
         /// with - | * p for a line jewel, a bomb or a penguin, @@ for the rainbow, ii for an ice
-        /// pop. A row of NoMoves shifted by y gives a board without a move.
+        /// pop. A missing row is NoMoves shifted by y, which gives a board without a move.
         /// </summary>
         internal static void Layout(Data.Level level, params string[] rows)
         {
@@ -57,7 +57,7 @@ namespace Game.Tests
             level.pieces = new int[81];
             for (int row = 0; row < 9; row++)
             {
-                string[] cells = (rows.Length > row ? rows[row] : Shift(NoMoves, 8 - row)).Split(' ');
+                string[] cells = (rows.Length > row && rows[row] != null ? rows[row] : Shift(NoMoves, 8 - row)).Split(' ');
                 for (int x = 0; x < 9; x++)
                 {
                     string cell = cells[x];
@@ -367,6 +367,145 @@ namespace Game.Tests
                 string entrance = Cell(after, 2, 4);
                 Assert.Equal(entrance.Substring(0, 1), Cell(Hammer(game, 7, 4), 7, 4).Substring(0, 1));
                 Assert.Matches("^[RYGBPO]", Cell(Hammer(game, 0, 7), 0, 7));
+            }
+        }
+
+        [Fact]
+        public void AClearSpendsWhatIsLeftAndIsKept()
+        {
+            using (Session game = Level(0, level =>
+            {
+                level.allowedMoves = 3;
+                level.scoreToReach = new[] { 60, 120, 1000000 };
+                level.scoreEndsGame = true;
+                Layout(level, "G R Y G R Y G R Y", "Y G R Y G G R G G");
+            }))
+            {
+                Enter(game, 0);
+                // The score's goal is met: the moves left turn into line jewels that fire.
+                string shown = game.Run("swap 6 7 5 7", "wait 12", "show");
+                Assert.Equal(0, Number(shown, "moves left"));
+                int score = Number(shown, "score");
+                Assert.True(score >= 120);
+                Assert.Contains("popups: ClearPopup", shown);
+                Assert.Contains("particles[0], particles[1]] hidden [nextButtonEffect, particles[2]]", shown);
+                Assert.Contains("bestTitle: \"NEW SCORE\"", shown);
+
+                Data.Level.Record record = DataContainer<Data.Root>.Data.themes[0].levels[0].record;
+                Assert.True(record.Cleared);
+                Assert.Equal(2, record.Grade);
+                Assert.Equal(score, record.Score);
+
+                // The next level opens, and the stars achieve their mission.
+                shown = game.Run("click OnClickLevel", "wait 1", "click OnClick Level#1", "wait 1", "show");
+                Assert.Contains("popups: PlayReadyPopup", shown);
+                Assert.Contains("title: \"LEVEL 2\"", shown);
+                shown = game.Run("key Escape", "key Escape", "wait 1", "key Escape", "wait 1", "show");
+                Assert.Contains("scene: MainScene", shown);
+                Assert.Contains("missionBadge", Regex.Match(shown, "MainScene: shown \\[[^\\]]*\\]").Value);
+
+                game.Restart();
+                Assert.Equal(2, DataContainer<Data.Root>.Data.themes[0].levels[0].record.Grade);
+                Assert.Contains("missionBadge", Regex.Match(game.Show(), "MainScene: shown \\[[^\\]]*\\]").Value);
+            }
+        }
+
+        /// <summary>
+        /// Level 0 with one move, a score that can't be reached, and two matches: swap 6 7 5 7
+        /// in row 7 and swap 2 0 2 1 in the bottom row.
+        /// </summary>
+        static Session OneMove(int coins)
+        {
+            return Level(0, level =>
+            {
+                level.allowedMoves = 1;
+                level.scoreToReach = new[] { 100000, 200000, 300000 };
+                Layout(level, "G R Y G R Y G R Y", "Y G R Y G G R G G", null, null, null, null, null, null, "R R G R Y G R Y G");
+            }, () => PriveLio.Wallet.Gain("coin", coins, "test"));
+        }
+
+        [Fact]
+        public void ALossOffersAContinueThenFails()
+        {
+            using (Session game = OneMove(0))
+            {
+                Enter(game, 0);
+                string shown = game.Run("swap 6 7 5 7", "wait 4", "show");
+                Assert.Contains("popups: ContinuePopup", shown);
+                Assert.Contains("title: \"OUT OF MOVES\"", shown);
+                Assert.Contains("requireCoin: \"109\"", shown);
+                // Too few coins: the store opens over it.
+                Assert.Contains("popups: ContinuePopup, StorePopup", game.Run("click OnClickContinue", "show"));
+            }
+
+            using (Session game = OneMove(500))
+            {
+                Enter(game, 0);
+                string shown = game.Run("swap 6 7 5 7", "wait 4", "click OnClickContinue", "wait 1", "show");
+                Assert.DoesNotContain("popups:", shown);
+                Assert.Equal(5, Number(shown, "moves left"));
+                Assert.Equal(391, PriveLio.Wallet.GetItemCount("coin"));
+
+                // The next continue costs more; refused, the level fails and can be played again.
+                // The stripes of the layout cascade for a while when the row goes.
+                shown = game.Run("key Alpha0", "swap 2 0 2 1", "wait 30", "show");
+                Assert.Contains("requireCoin: \"159\"", shown);
+                shown = game.Run("click OnClickQuit", "wait 2", "show");
+                Assert.Contains("popups: FailPopup", shown);
+                Assert.Contains("title: \"LEVEL 1\"", shown);
+                shown = game.Run("click OnClickReplay", "wait 1", "show");
+                Assert.Contains("popups: PlayReadyPopup", shown);
+                shown = game.Run("click OnClickPlay", "wait 5", "show");
+                Assert.Contains("score: 0, moves left: 1", shown);
+                Assert.Contains("board (ACTIVE)", shown);
+            }
+
+            // Out of time the same way.
+            using (Session game = Level(1, level => { level.givenTime = 3; level.scoreToReach = new[] { 100000, 200000, 300000 }; }))
+            {
+                Enter(game, 1);
+                Assert.Contains("title: \"OUT OF TIME\"", game.Run("wait 5", "show"));
+            }
+        }
+
+        [Fact]
+        public void PauseAndItemsWorkInPlay()
+        {
+            using (Session game = Level(0, null, () =>
+            {
+                Data.GameData.Record record = DataContainer<Data.Root>.Data.gameData.record;
+                record.HammerUnlocked = record.CrossUnlocked = true;
+                PriveLio.Wallet.Gain("hammer", 2, "test");
+                PriveLio.Wallet.Gain("coin", 500, "test");
+            }))
+            {
+                string shown = Enter(game, 0) + game.Show();
+                Assert.Contains("itemButtons[1]/itemCount: \"2\"", shown);
+                Assert.Contains("itemButtons[2]/itemCount: \"\"", shown);
+
+                // The hammer smashes the cell tapped and is used up.
+                Assert.Contains("itemText: \"SMASH JEWEL WITH HAMMER.\"", game.Run("click OnClickHammer hammerItem", "show"));
+                shown = game.Run("tap 4 4", "wait 2", "show");
+                Assert.Contains("itemButtons[1]/itemCount: \"1\"", shown);
+                Assert.True(Number(shown, "score") > 0);
+
+                // With none, the cross bomb is offered for coins.
+                shown = game.Run("click OnClickBoom boomItem", "show");
+                Assert.Contains("popups: BuyPopup", shown);
+                Assert.Contains("title: \"CROSS BOMB\"", shown);
+                shown = game.Run("click OnClickBuy3", "wait 1", "show");
+                Assert.DoesNotContain("popups:", shown);
+                Assert.Equal(321, PriveLio.Wallet.GetItemCount("coin"));
+                Assert.Contains("itemButtons[2]/itemCount: \"3\"", shown);
+
+                // Pause from the button and from the back key; how to play over it; quit.
+                shown = game.Run("click OnClickPause", "show");
+                Assert.Contains("popups: PausePopup", shown);
+                Assert.Contains("board (PAUSE)", shown);
+                Assert.Contains("board (ACTIVE)", game.Run("click OnClickResume", "show"));
+                Assert.Contains("popups: PausePopup, HowToPlayPopup", game.Run("key Escape", "click OnClickHelp", "show"));
+                Assert.Contains("popups: PausePopup\n", game.Run("key Escape", "show"));
+                Assert.Contains("scene: LevelScene", game.Run("click OnClickQuit", "wait 1", "show"));
             }
         }
     }
