@@ -13,10 +13,23 @@ public class TimeBombPiece : PieceDefinition
         gp.thisPiece.GetComponent<TimeBomb>().FallBackTime = JMFUtils.WC.defaultFallBackTime;
     }
 
-    public override void onBoardStabilize(Board board)
+    void OnEnable()
     {
-        if (GM.playerMoved)
-            board.piece.thisPiece.GetComponent<TimeBomb>().FallBackTime--;
+        JMFRelay.dlgOnPlayerMove += OnPlayerMove;
+    }
+
+    void OnDisable()
+    {
+        JMFRelay.dlgOnPlayerMove -= OnPlayerMove;
+    }
+
+    /// <summary>
+    /// Each move takes one from every bomb, so that a bomb at zero goes off as the board settles.
+    /// </summary>
+    void OnPlayerMove()
+    {
+        foreach (GamePiece bomb in GM.GetPieces<TimeBombPiece>())
+            bomb.thisPiece.GetComponent<TimeBomb>().FallBackTime--;
     }
 
     public override PieceDefinition ChanceToSpawnThis(Point pt)

@@ -48,7 +48,7 @@ namespace Game.Tests
 
         /// <summary>
         /// The board's colours and kinds, a row of nine cells each from the top: a colour letter
-        /// with - | * p for a line jewel, a bomb or a penguin, @@ for the rainbow, ii for an ice
+        /// with - | * p t for a line jewel, a bomb, a penguin or a time bomb, @@ for the rainbow, ii for an ice
         /// pop. A missing row is NoMoves shifted by y, which gives a board without a move.
         /// </summary>
         internal static void Layout(Data.Level level, params string[] rows)
@@ -63,7 +63,7 @@ namespace Game.Tests
                     string cell = cells[x];
                     level.colors[row * 9 + x] = "RYGBPO".IndexOf(cell[0]) + 1;
                     level.pieces[row * 9 + x] = cell == "@@" ? Data.Level.SPECIAL_FIVE_PIECE : cell == "ii" ? Data.Level.ICE_POP_PIECE
-                        : cell.Length == 1 ? 0 : cell[1] == 'p' ? Data.Level.PENGUIN_PIECE : "-|*".IndexOf(cell[1]) + 1;
+                        : cell.Length == 1 ? 0 : cell[1] == 'p' ? Data.Level.PENGUIN_PIECE : cell[1] == 't' ? Data.Level.TIME_BOMB_PIECE : "-|*".IndexOf(cell[1]) + 1;
                 }
             }
         }
@@ -506,6 +506,45 @@ namespace Game.Tests
                 Assert.Contains("popups: PausePopup, HowToPlayPopup", game.Run("key Escape", "click OnClickHelp", "show"));
                 Assert.Contains("popups: PausePopup\n", game.Run("key Escape", "show"));
                 Assert.Contains("scene: LevelScene", game.Run("click OnClickQuit", "wait 1", "show"));
+            }
+        }
+
+        [Fact]
+        public void AFedFrogJumpsWhereTapped()
+        {
+            using (Session game = Level(22))
+            {
+                Enter(game, 22);
+                Assert.Equal("Yf", Cell(game.Show(), 4, 4));
+                // Not fed yet: a tap on it selects nothing, and the board plays on.
+                Assert.Equal("Yf", Cell(game.Run("tap 4 4", "tap 1 1", "wait 2", "show"), 4, 4));
+
+                ((FrogPiece)JMFUtils.GM.pieceTypes[Data.Level.NORMAL_FROG_PIECE]).eatingCountToJump = 0;
+                game.Run("tap 4 4");
+                string shown = game.Run("tap 1 1", "wait 3", "show");
+                // It lands on (1, 1), destroying the cells around, and falls into the gap below.
+                Assert.EndsWith("f", Cell(shown, 1, 0));
+                Assert.DoesNotContain("f", Cell(shown, 4, 4));
+            }
+        }
+
+        [Fact]
+        public void ATimeBombCountsDownAndEndsTheGame()
+        {
+            using (Session game = Level(17, level =>
+            {
+                Layout(level, "G R Y G R Y G R Y", "Y G R Y G G R G G", null, null, "Rt Y G R Y G R Y G", null, null, null, "R R G R Y G R Y G");
+                level.fallBackTime = new int[81];
+                level.fallBackTime[4 * 9] = 2;
+                level.enableTimeBomb = false;
+            }))
+            {
+                Enter(game, 17);
+                Assert.Contains("time bombs (moves left): (0, 4) 2", game.Show());
+                Assert.Contains("time bombs (moves left): (0, 4) 1", game.Run("swap 6 7 5 7", "wait 4", "show"));
+                string shown = game.Run("swap 2 0 2 1", "wait 30", "show");
+                Assert.Contains("popups: ContinuePopup", shown);
+                Assert.Contains("title: \"BOMB EXPLODED!\"", shown);
             }
         }
     }
