@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Example;
 using UnityEngine;
@@ -30,9 +31,19 @@ namespace Game.Tests
         void Start(Action before)
         {
             Simulation.Clear(Home);
-            // The game starts as a new run of the program does: no listener is left from the last.
-            foreach (FieldInfo f in typeof(JMFRelay).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-                f.SetValue(null, null);
+            // The game starts as a new run of the program does: no listener, flag, count or list
+            // of its own is left from the last (none of them starts otherwise).
+            foreach (FieldInfo f in typeof(Boot).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral && !f.IsInitOnly))
+            {
+                object value = f.GetValue(null);
+                if (value is System.Collections.IDictionary)
+                    ((System.Collections.IDictionary)value).Clear();
+                else if (value is System.Collections.IList && !(value is Array))
+                    ((System.Collections.IList)value).Clear();
+                else if ((typeof(Delegate).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(bool) || f.FieldType == typeof(int)))
+                    f.SetValue(null, f.FieldType == typeof(bool) ? (object)false : f.FieldType == typeof(int) ? (object)0 : null);
+            }
             Simulation.Output = output;
             if (before != null)
             {
