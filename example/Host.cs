@@ -84,13 +84,27 @@ namespace Example
                             Print(Simulation.AlertShowing ? "no such button" : "no alert is showing");
                         Simulation.Step();
                         break;
+                    case "scene":
+                        if (words.Length != 2)
+                            Print("usage: scene Name");
+                        else
+                            Scene.ChangeTo(words[1]);
+                        Simulation.Step();
+                        break;
+                    case "popup":
+                        if (words.Length < 2)
+                            Print("usage: popup Name [param]");
+                        else
+                            OpenPopup(words[1], words.Length > 2 ? string.Join(" ", words.Skip(2)) : null);
+                        Simulation.Step();
+                        break;
                     case "swap":
                     case "tap":
                         Board(words);
                         Simulation.Step();
                         break;
                     default:
-                        Print("commands: show, click Method [object], key KeyCode, swap x1 y1 x2 y2, tap x y, wait seconds, answer Button");
+                        Print("commands: show, click Method [object], key KeyCode, swap x1 y1 x2 y2, tap x y, wait seconds, answer Button, scene Name, popup Name [param]");
                         break;
                 }
             }
@@ -100,6 +114,15 @@ namespace Example
             }
             foreach (string error in Simulation.Errors.Skip(errors))
                 Console.Error.WriteLine(error);
+        }
+
+        /// <summary>
+        /// Opens a popup as a button wired in the editor would, with a text parameter; what it
+        /// closes with is printed.
+        /// </summary>
+        static void OpenPopup(string name, string param)
+        {
+            Scene.ShowPopup(name, param, result => Print("[popup] " + name + " closed with " + (result ?? "nothing")));
         }
 
         #region show
