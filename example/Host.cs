@@ -98,13 +98,20 @@ namespace Example
                             OpenPopup(words[1], words.Length > 2 ? string.Join(" ", words.Skip(2)) : null);
                         Simulation.Step();
                         break;
+                    case "swipe":
+                        if (words.Length != 2 || (words[1] != "left" && words[1] != "right"))
+                            Print("usage: swipe left|right");
+                        else
+                            Swipe(words[1]);
+                        Simulation.Step();
+                        break;
                     case "swap":
                     case "tap":
                         Board(words);
                         Simulation.Step();
                         break;
                     default:
-                        Print("commands: show, click Method [object], key KeyCode, swap x1 y1 x2 y2, tap x y, wait seconds, answer Button, scene Name, popup Name [param]");
+                        Print("commands: show, click Method [object], key KeyCode, swap x1 y1 x2 y2, tap x y, swipe left|right, wait seconds, answer Button, scene Name, popup Name [param]");
                         break;
                 }
             }
@@ -161,6 +168,9 @@ namespace Example
                     tk2dTextMesh label = go.GetComponent<tk2dTextMesh>();
                     if (label != null)
                         Print("  " + item.Key + ": \"" + Flat(label.text) + "\"");
+                    tk2dBaseSprite sprite = go.GetComponent<tk2dBaseSprite>();
+                    if (sprite != null && sprite.spriteName.Length > 0)
+                        Print("  " + item.Key + ": <" + sprite.spriteName + ">");
                     TextMesh text = go.GetComponent<TextMesh>();
                     if (text != null)
                         Print("  " + item.Key + ": \"" + Flat(text.text) + "\"");

@@ -149,6 +149,23 @@ namespace Example
                 Touch(panel, from.position, "OnMouseUpAsButton");
         }
 
+        /// <summary>
+        /// A finger swiped across the scene's page scroller toward a side (left shows the next page).
+        /// </summary>
+        static void Swipe(string side)
+        {
+            tk2dUIScrollPage pages = Scene.Current != null ? Scene.Current.GetComponentInChildren<tk2dUIScrollPage>() : null;
+            if (pages == null || Scene.CurrentPopup() != null || Scene.IsBlocked)
+            {
+                Print("nothing to swipe here");
+                return;
+            }
+            Vector3 centre = Camera.main.transform.position;
+            Vector3 step = new Vector3(side == "left" ? -pages.pageLength : pages.pageLength, 0f, 0f) * 0.5f;
+            Touch(pages.gameObject, centre - step, "OnMouseDown");
+            Touch(pages.gameObject, centre + step, "OnMouseUp");
+        }
+
         static void Touch(GameObject go, Vector3 world, string message)
         {
             Simulation.PointAt(Camera.main.WorldToScreenPoint(world));

@@ -23,7 +23,9 @@ namespace Example
             Simulation.RegisterPrefab("BuyPopup", Lengths("itemIcons", 1, "prices", 3), typeof(BuyPopupHandler));
             Simulation.RegisterPrefab("FailPopup", Lengths("rewards", 3, "buttons", 2), typeof(FailPopupHandler));
             Simulation.RegisterPrefab("ClearPopup", Lengths("stars", 3, "rewards", 3, "particles", 3, "buttons", 3), typeof(ClearPopupHandler));
-            Simulation.RegisterPrefab("ThemeOpenPopup", null, typeof(ThemeOpenPopupHandler));
+            foreach (Type popup in new[] { typeof(ThemeOpenPopupHandler), typeof(ThemeClearPopupHandler), typeof(ThemePurchasePopupHandler),
+                typeof(AreaClearPopupHandler), typeof(RatePopupHandler), typeof(FanLetterPopupHandler) })
+                Simulation.RegisterPrefab(popup.Name.Replace("Handler", string.Empty), null, popup);
             Simulation.RegisterPrefab("TutorialOverlay", null, typeof(TutorialOverlayHandler));
 
             // The continue items sit in a row of their own, which the popup centres.
@@ -37,6 +39,7 @@ namespace Example
         static void RegisterThemeAndLevels()
         {
             GameObject theme = Simulation.RegisterPrefab("ThemeScene", null, typeof(ThemeSceneHandler));
+            theme.GetComponent<ThemeSceneHandler>().hardcore.SetActive(false);
             GameObject page = Child(theme, "scrollPage/pageTemplate");
             Simulation.Attach(page, typeof(BoxCollider));
             ThemePage themePage = (ThemePage)Simulation.Attach(page, typeof(ThemePage), Lengths("areas", 3));

@@ -450,6 +450,9 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		{
 			PriveLio.Context.BADManager.ShowAd("YTIME", true);
 		}
+		// The first clear of an area's last level shows its area cleared.
+		if (info.prevGrade == 0 && (info.level.Index + 1 == 30 || info.level.Index + 1 == 60 || info.level.Index + 1 == 100))
+			PopupQueue.Show("AreaClearPopup", info);
 		ShowThemeClearPopupIfAsPossible();
 		ShowThemeOpenPopupIfAsPossible((param) => {
 			THEME_OPEN_RESULT result = (THEME_OPEN_RESULT)param;

@@ -31,17 +31,15 @@ namespace Game.Tests
         void Start(Action before)
         {
             Simulation.Clear(Home);
-            // The game starts as a new run of the program does: no listener, flag, count or list
-            // of its own is left from the last (none of them starts otherwise).
+            // The game starts as a new run of the program does: no listener, flag, count, queue or
+            // list of its own is left from the last (its tables are kept).
             foreach (FieldInfo f in typeof(Boot).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
-                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral && !f.IsInitOnly))
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral))
             {
                 object value = f.GetValue(null);
-                if (value is System.Collections.IDictionary)
-                    ((System.Collections.IDictionary)value).Clear();
-                else if (value is System.Collections.IList && !(value is Array))
-                    ((System.Collections.IList)value).Clear();
-                else if ((typeof(Delegate).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(bool) || f.FieldType == typeof(int)))
+                if (value is System.Collections.ICollection && !(value is Array) && !(f.IsInitOnly && value is System.Collections.IDictionary))
+                    value.GetType().GetMethod("Clear").Invoke(value, null);
+                else if (!f.IsInitOnly && (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(bool) || f.FieldType == typeof(int)))
                     f.SetValue(null, f.FieldType == typeof(bool) ? (object)false : f.FieldType == typeof(int) ? (object)0 : null);
             }
             Simulation.Output = output;

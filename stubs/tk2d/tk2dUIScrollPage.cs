@@ -1,6 +1,6 @@
 // Stand-in for 2D Toolkit's page scroller (tk2dUIScrollPage): a row of pages, one screen each,
-// under a child named "Contents" that slides sideways to show the current page. There is no
-// swiping: the game (and the host through the game's buttons) changes the page.
+// under a child named "Contents" that slides sideways to show the current page. A touch swiped
+// sideways by more than a quarter page goes to the next or previous page.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -193,6 +193,22 @@ public class tk2dUIScrollPage : MonoBehaviour
     {
         if (pageIndex > 0)
             ChangePage(pageIndex - 1, true, pageChangeDuration);
+    }
+
+    float touchedAt;
+
+    void OnMouseDown()
+    {
+        touchedAt = Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
+    }
+
+    void OnMouseUp()
+    {
+        float swiped = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - touchedAt;
+        if (swiped < -pageLength * 0.25f)
+            GoToNextPage();
+        else if (swiped > pageLength * 0.25f)
+            GoToPrevPage();
     }
 
     void Update()
