@@ -29,6 +29,7 @@ namespace Game.Tests
                 {
                     theme.levels[i].record.Cleared = true;
                     theme.levels[i].record.Grade = 1;
+                    theme.levels[i].record.Score = 1000;
                     theme.levels[i].SaveContext();
                 }
                 if (setup != null)
