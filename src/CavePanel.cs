@@ -14,16 +14,6 @@ public class CavePanel : PanelDefinition
 
     public override bool hasStartingPiece { get { return false; } }
 
-    public override bool isSwitchable(BoardPanel panel)
-    {
-        return false;
-    }
-
-    public override bool AllowsGravity(BoardPanel panel)
-    {
-        return false;
-    }
-
     public override object ConvertToPanelInfo(string info)
     {
         return new Info { Index = string.IsNullOrEmpty(info) ? 0 : int.Parse(info) };

@@ -5,8 +5,8 @@ public class EmptyPanel : PanelDefinition
 {
     public override bool hasStartingPiece { get { return false; } }
 
-    public override bool isSwitchable(BoardPanel panel)
+    public override bool AllowsGravity(BoardPanel panel)
     {
-        return false;
+        return true;
     }
 }

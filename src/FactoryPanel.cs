@@ -5,14 +5,4 @@
 public class FactoryPanel : PanelDefinition
 {
     public override bool hasStartingPiece { get { return false; } }
-
-    public override bool isSwitchable(BoardPanel panel)
-    {
-        return false;
-    }
-
-    public override bool AllowsGravity(BoardPanel panel)
-    {
-        return false;
-    }
 }

@@ -32,9 +32,12 @@ public class PanelDefinition : MonoBehaviour
         return true;
     }
 
+    /// <summary>
+    /// Its piece may be swapped; a cell that holds no piece has none.
+    /// </summary>
     public virtual bool isSwitchable(BoardPanel panel)
     {
-        return true;
+        return hasStartingPiece;
     }
 
     /// <summary>
@@ -46,11 +49,11 @@ public class PanelDefinition : MonoBehaviour
     }
 
     /// <summary>
-    /// Pieces may fall through the cell.
+    /// Pieces may fall through the cell; a cell filled by its panel stops them.
     /// </summary>
     public virtual bool AllowsGravity(BoardPanel panel)
     {
-        return true;
+        return hasStartingPiece;
     }
 
     public virtual bool isMatchable(BoardPanel panel)

@@ -7,19 +7,9 @@ public class SnowPanel : PanelDefinition
 {
     public override bool hasStartingPiece { get { return false; } }
 
-    public override bool isSwitchable(BoardPanel panel)
-    {
-        return false;
-    }
-
     public override bool isDestructible(BoardPanel panel)
     {
         return true;
-    }
-
-    public override bool AllowsGravity(BoardPanel panel)
-    {
-        return false;
     }
 
     public override void OnSplash(Board board)
