@@ -104,8 +104,9 @@ public static class DataSyncManager
 
     /// <summary>
     /// Reads FBHelper.Me directly, so call it only after GetReadyToSync has succeeded, as Load
-    /// does. An empty table also reports true. The callback fires before the follow-up Save started
-    /// by SyncFromServerData finishes, and that save's result is not passed on.
+    /// does. An empty table gets the device's data and also reports true. The callback fires before
+    /// the follow-up Save (that one, or SyncFromServerData's) finishes, and that save's result is
+    /// not passed on.
     /// </summary>
     public static void _Load(Action<bool> callback = null)
     {
@@ -119,6 +120,7 @@ public static class DataSyncManager
             {
                 if (scores.Count == 0)
                 {
+                    Save();
                     if (callback != null)
                     {
                         callback(true);

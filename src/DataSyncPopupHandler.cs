@@ -60,7 +60,7 @@ public class DataSyncPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 			if(successSync)
 				Scene.ClosePopup(null);
 
-			Scene.UnlockWithMsg();
+			Scene.UnBlock(cam);
 		});
 	}
 

@@ -1,18 +1,33 @@
 // Stand-in for the Facebook SDK (FB): the player's Facebook session. Facebook can't be had here,
-// so nobody is logged in until FBHelper's login (of the local user that the settings name); the
-// world's Clear logs out.
+// so nobody is logged in until FBHelper's login (of the local user that the settings name). As the
+// SDK keeps its access token on the device, the session lasts across restarts until FBHelper's
+// Logout: it is kept as the file GAME_HOME/facebook.session.
+using System.IO;
 using UnityEngine;
 
 public static class FB
 {
+    static string SessionPath
+    {
+        get { return Path.Combine(Simulation.Home, "facebook.session"); }
+    }
+
     /// <summary>
     /// Set by FBHelper's login, cleared by its Logout.
     /// </summary>
-    internal static bool loggedIn;
-
-    static FB()
+    internal static bool loggedIn
     {
-        Simulation.Cleared += () => loggedIn = false;
+        get { return File.Exists(SessionPath); }
+        set
+        {
+            if (!value)
+            {
+                File.Delete(SessionPath);
+                return;
+            }
+            Directory.CreateDirectory(Simulation.Home);
+            File.WriteAllText(SessionPath, string.Empty);
+        }
     }
 
     /// <summary>

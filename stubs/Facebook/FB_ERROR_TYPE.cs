@@ -5,4 +5,5 @@ public enum FB_ERROR_TYPE
     LOGIN_FAILED,
     NOT_LOGGED_IN,
     PROFILE_FAILED,
+    NO_RECIPIENT,
 }
