@@ -249,6 +249,11 @@ public static class DataSyncManager
             }
         }
 
+        // Each item counts under its name in lower case, as the wallet keeps it.
+        p.items = new PlayerSaveData.GameItems();
+        foreach (var item in typeof(PlayerSaveData.GameItems).GetProperties())
+            item.SetValue(p.items, Wallet.GetItemCount(item.Name.ToLower()));
+
         var achieveList = new List<PriveLio.LocalAchievement.Achievement>(PriveLio.LocalAchievement.AchievementManager.Achievements);
 
         for (int i = 0; i < achieveList.Count; i++)
@@ -286,6 +291,14 @@ public static class DataSyncManager
 
             tTheme.SaveContext();
         }
+
+        foreach (var item in p.items == null ? new System.Reflection.PropertyInfo[0] : typeof(PlayerSaveData.GameItems).GetProperties())
+        {
+            int count = (int)item.GetValue(p.items) - Wallet.GetItemCount(item.Name.ToLower());
+            if (count > 0)
+                Wallet.Gain(item.Name.ToLower(), count, "sync");
+        }
+        Wallet.Save();
 
         for (int i = 0; i < p.missions.Count; i++)
         {
@@ -332,6 +345,13 @@ public static class DataSyncManager
                 tOld.Cleared = tOld.Cleared || tNew.record.Cleared;
             }
         }
+
+        // Each item keeps the larger count of the two.
+        PlayerSaveData.GameItems device = GetDeviceData().items;
+        if (serverData.items == null)
+            serverData.items = device;
+        foreach (var item in typeof(PlayerSaveData.GameItems).GetProperties())
+            item.SetValue(serverData.items, Mathf.Max((int)item.GetValue(serverData.items), (int)item.GetValue(device)));
 
         for (int i = 0; i < serverData.missions.Count; i++)
         {

@@ -75,7 +75,7 @@ namespace Game.Tests
             string settings = User + "playtomic.file=" + server + "\n";
             try
             {
-                using (Session first = new Session(Cleared(0, 3, 500, Cleared(1, 1, 300))))
+                using (Session first = new Session(Cleared(0, 3, 500, Cleared(1, 1, 300, () => PriveLio.Wallet.Gain("coin", 250, "test")))))
                 {
                     first.WriteHomeFile("settings.txt", settings);
                     first.Run(Connect);
@@ -85,11 +85,13 @@ namespace Game.Tests
                     second.WriteHomeFile("settings.txt", settings);
                     second.Run(Connect);
                     string shown = second.Run("click OnClickClose", "click OnClickStart", "wait 2", "click OnClickArea areas[0]", "wait 1", "show");
-                    Assert.Contains("totalCount: \"4/90\"", shown);
+                    Assert.Contains("totalCount: \"4/300\"", shown);
                     shown = second.Run("click OnClick Level#0", "wait 1", "show");
                     Assert.Contains("BEST SCORE: 900", shown);
                     Assert.Contains("shown [playButton, stars[0], stars[1], stars[2]", shown);
                     Assert.Equal(900, Row(server).themes[0].levelRecords[0].Score);
+                    // The coins too: the more of the two.
+                    Assert.Equal(250, PriveLio.Wallet.GetItemCount("coin"));
                 }
             }
             finally
