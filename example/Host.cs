@@ -150,6 +150,9 @@ namespace Example
                 Print("blocked: " + Scene.BlockMessage);
             if (BMSoundHelper.PlayingBGM != null)
                 Print("bgm: " + BMSoundHelper.PlayingBGM);
+            NotificationBanner banner = UnityEngine.Object.FindObjectOfType<NotificationBanner>();
+            if (banner != null)
+                Print("banner: \"" + banner.achieveNameLabel.text + "\" " + banner.iconSprite.spriteName + " at " + banner.transform.localPosition);
 
             foreach (GameObject root in Roots())
             {
@@ -164,6 +167,9 @@ namespace Example
                     TextMesh text = go.GetComponent<TextMesh>();
                     if (text != null)
                         Print("  " + item.Key + ": \"" + Flat(text.text) + "\"");
+                    UnityEngine.UI.Text uiText = go.GetComponent<UnityEngine.UI.Text>();
+                    if (uiText != null)
+                        Print("  " + item.Key + ": " + uiText.color);
                     PrintParts(item.Key, go);
                 }
                 if (root.GetComponent<PlaySceneHandler>() != null)

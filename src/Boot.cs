@@ -1,12 +1,18 @@
 using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using Holoville.HOTween;
 using PriveLio.LocalAchievement;
 
 /// <summary>
 /// The start object that the boot scene holds: it loads the game data, registers the achievements
-/// so each begins tracking, and opens the main scene.
+/// so each begins tracking, and opens the main scene. From then on each achievement achieved slides
+/// in its banner, one after another.
 /// </summary>
 public class Boot : MonoBehaviour
 {
+    readonly Queue<Achievement> achieved = new Queue<Achievement>();
+
     void Start()
     {
         Debug.Log("data " + DataContainer<Data.Root>.GetPostfix() + ": " + DataContainer<Data.Root>.Data.themes.Length + " themes");
@@ -34,6 +40,31 @@ public class Boot : MonoBehaviour
             }
         }
 
+        AchievementManager.Achieved += achievement =>
+        {
+            achieved.Enqueue(achievement);
+            if (achieved.Count == 1)
+                StartCoroutine(CoShowBanners());
+        };
+
         Scene.ChangeTo("MainScene", null);
+    }
+
+    /// <summary>
+    /// Slides in the banner of each achievement achieved in turn, each after the last has slid away.
+    /// </summary>
+    IEnumerator CoShowBanners()
+    {
+        GameObject go = (GameObject)Instantiate(Resources.Load("NotificationBanner"));
+        NotificationBanner banner = go.GetComponent<NotificationBanner>();
+        while (achieved.Count > 0)
+        {
+            banner.SetData(achieved.Peek());
+            Sequence seq = banner.AnimateBanner();
+            while (!seq.destroyed)
+                yield return null;
+            achieved.Dequeue();
+        }
+        Destroy(go);
     }
 }

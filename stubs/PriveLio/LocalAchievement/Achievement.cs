@@ -65,7 +65,8 @@ namespace PriveLio.LocalAchievement
         /// <summary>
         /// Read from PlayerPrefs each time. Setting it saves it; a state only moves forward
         /// (LOCK, ACHIEVED, REWARDED), so setting the same or an earlier state does nothing.
-        /// Becoming REWARDED pays RewardCount coins and saves the Wallet.
+        /// Becoming ACHIEVED raises AchievementManager.Achieved; becoming REWARDED pays RewardCount
+        /// coins and saves the Wallet.
         /// </summary>
         public STATE State
         {
@@ -86,6 +87,8 @@ namespace PriveLio.LocalAchievement
                     PlayerPrefs.SetInt(Key, (int)value);
                     PlayerPrefs.Save();
                     Debug.Log("Achievement " + ID + ": " + current + " -> " + value);
+                    if (value == STATE.ACHIEVED)
+                        AchievementManager.OnAchieved(this);
 
                     if (value == STATE.REWARDED)
                     {

@@ -1,6 +1,7 @@
 // Stand-in for the PriveLio framework (PriveLio.LocalAchievement): the registry of the game's
 // achievements. A registered achievement that the saved game already meets becomes ACHIEVED; one
-// still locked tracks (BeginTracking) until its state leaves LOCK.
+// still locked tracks (BeginTracking) until its state leaves LOCK. Achieved tells its listeners
+// of each that becomes ACHIEVED.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -14,6 +15,11 @@ namespace PriveLio.LocalAchievement
     public abstract class AchievementManager
     {
         static readonly List<Achievement> achievements = new List<Achievement>();
+
+        /// <summary>
+        /// Raised when an achievement's state becomes ACHIEVED.
+        /// </summary>
+        public static event Action<Achievement> Achieved;
 
         static AchievementManager()
         {
@@ -73,8 +79,15 @@ namespace PriveLio.LocalAchievement
             return null;
         }
 
+        internal static void OnAchieved(Achievement achievement)
+        {
+            if (Achieved != null)
+                Achieved(achievement);
+        }
+
         static void Forget()
         {
+            Achieved = null;
             foreach (Achievement achievement in achievements)
             {
                 if (!achievement.tracking)
