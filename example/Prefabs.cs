@@ -63,6 +63,7 @@ namespace Example
 
             RegisterPlay();
             RegisterSync();
+            RegisterScreens();
         }
     }
 }
