@@ -62,6 +62,7 @@ namespace Example
             Simulation.RegisterPrefab("ButtonParticle", Lengths("particleSystems", 1), typeof(ParticlePlayer));
 
             RegisterPlay();
+            RegisterStore();
         }
     }
 }

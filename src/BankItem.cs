@@ -59,8 +59,8 @@ public class BankItem : MonoBehaviour, IBankItem {
 }
 
 /// <summary>
-/// Only LIKE and SHARE can be active in BankItem; NONE, COIN and STAR always resolve inactive
-/// there.
+/// Only LIKE and SHARE can be active in BankItem; NONE, COIN, STAR and VIDEO always resolve
+/// inactive there.
 /// </summary>
 public enum BANK_ITEM_TYPE : int {
 
@@ -69,4 +69,5 @@ public enum BANK_ITEM_TYPE : int {
     STAR,
     LIKE,
 	SHARE,
+	VIDEO,
 }

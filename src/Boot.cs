@@ -34,6 +34,10 @@ public class Boot : MonoBehaviour
             }
         }
 
+        // The first run keeps its time (UTC): the ad-free offer waits a day from it.
+        if (!PlayerPrefs.HasKey("installed"))
+            PlayerPrefs.SetString("installed", System.DateTime.UtcNow.ToString("yyyy/MM/dd HH:mm:ss"));
+
         Scene.ChangeTo("MainScene", null);
     }
 }

@@ -449,6 +449,8 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		if (ShowRatePopupAsPossible() == false)
 		{
 			PriveLio.Context.BADManager.ShowAd("YTIME", true);
+			if (ADFreePopupHandler.IsChanceOfADFreePopup())
+				PopupQueue.Show("ADFreePopup", null);
 		}
 		ShowThemeClearPopupIfAsPossible();
 		ShowThemeOpenPopupIfAsPossible((param) => {
