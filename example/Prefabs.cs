@@ -64,6 +64,7 @@ namespace Example
             RegisterPlay();
             RegisterSync();
             RegisterScreens();
+            RegisterStore();
         }
     }
 }

@@ -46,6 +46,9 @@ public class Boot : MonoBehaviour
             if (achieved.Count == 1)
                 StartCoroutine(CoShowBanners());
         };
+        // The first run keeps its time (UTC): the ad-free offer waits a day from it.
+        if (!PlayerPrefs.HasKey("installed"))
+            PlayerPrefs.SetString("installed", System.DateTime.UtcNow.ToString("yyyy/MM/dd HH:mm:ss"));
 
         Scene.ChangeTo("MainScene", null);
     }

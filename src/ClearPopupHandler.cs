@@ -449,6 +449,8 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		if (ShowRatePopupAsPossible() == false)
 		{
 			PriveLio.Context.BADManager.ShowAd("YTIME", true);
+			if (ADFreePopupHandler.IsChanceOfADFreePopup())
+				PopupQueue.Show("ADFreePopup", null);
 		}
 		// The first clear of an area's last level shows its area cleared.
 		if (info.prevGrade == 0 && (info.level.Index + 1 == 30 || info.level.Index + 1 == 60 || info.level.Index + 1 == 100))
