@@ -435,8 +435,10 @@ namespace Game.Tests
                 Assert.Contains("popups: ContinuePopup", shown);
                 Assert.Contains("title: \"OUT OF MOVES\"", shown);
                 Assert.Contains("requireCoin: \"109\"", shown);
-                // Too few coins: the store opens over it.
+                // Too few coins: the store opens over it, and its purchases answer unpaid.
                 Assert.Contains("popups: ContinuePopup, StorePopup", game.Run("click OnClickContinue", "show"));
+                Assert.Contains("store: buy store.coinpack01: not paid", game.Run("click OnClickStoreItem bankItems[0]/price", "wait 1"));
+                Assert.Equal(0, PriveLio.Wallet.GetItemCount("coin"));
             }
 
             using (Session game = OneMove(500))
