@@ -14,6 +14,16 @@ namespace Example
         static readonly string COLORS = "RYGBPO";
 
         /// <summary>
+        /// The kind letters of the pieces that have a colour.
+        /// </summary>
+        static readonly Dictionary<Type, string> KINDS = new Dictionary<Type, string>
+        {
+            { typeof(NormalPiece), " " }, { typeof(HorizontalPiece), "-" }, { typeof(VerticalPiece), "|" }, { typeof(BombPiece), "*" },
+            { typeof(NormalFrogPiece), "f" }, { typeof(HorizontalFrogPiece), "h" }, { typeof(VerticalFrogPiece), "v" }, { typeof(BombFrogPiece), "b" },
+            { typeof(PenguinPiece), "p" }, { typeof(TimeBombPiece), "t" }, { typeof(ChameleonPiece), "c" }, { typeof(MysteryPiece), "?" }, { typeof(GhostPiece), "g" },
+        };
+
+        /// <summary>
         /// Two letters for the piece: its colour and kind; .. for a cell waiting for one.
         /// </summary>
         static string PieceCode(Board b)
@@ -26,13 +36,7 @@ namespace Example
             if (pd is SpiralSnowPiece) return "%%";
             if (pd is IcePopPiece) return "ii";
             if (pd is IcecreamConePiece) return "vv";
-            Dictionary<Type, string> kinds = new Dictionary<Type, string>
-            {
-                { typeof(NormalPiece), " " }, { typeof(HorizontalPiece), "-" }, { typeof(VerticalPiece), "|" }, { typeof(BombPiece), "*" },
-                { typeof(NormalFrogPiece), "f" }, { typeof(HorizontalFrogPiece), "h" }, { typeof(VerticalFrogPiece), "v" }, { typeof(BombFrogPiece), "b" },
-                { typeof(PenguinPiece), "p" }, { typeof(TimeBombPiece), "t" }, { typeof(ChameleonPiece), "c" }, { typeof(MysteryPiece), "?" }, { typeof(GhostPiece), "g" },
-            };
-            return color + kinds[pd.GetType()];
+            return color + KINDS[pd.GetType()];
         }
 
         /// <summary>

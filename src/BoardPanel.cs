@@ -61,15 +61,20 @@ public class BoardPanel
         if (backPanel != null)
             BMPool.Abandon(backPanel);
         backPanel = null;
-        if (defaultPanel != null)
-            BMPool.Abandon(defaultPanel);
-        defaultPanel = null;
 
+        // The plain tile stays under every cell but no cell.
         if (pnd is EmptyPanel)
+        {
+            if (defaultPanel != null)
+                BMPool.Abandon(defaultPanel);
+            defaultPanel = null;
             return;
-
-        defaultPanel = Show("DefaultPanel");
-        defaultPanel.GetComponent<DefaultPanel>().UpdatePanel(master.PT);
+        }
+        if (defaultPanel == null)
+        {
+            defaultPanel = Show("DefaultPanel");
+            defaultPanel.GetComponent<DefaultPanel>().UpdatePanel(master.PT);
+        }
 
         if (pnd.skin.Length > 0)
         {

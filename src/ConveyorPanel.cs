@@ -48,7 +48,7 @@ public class ConveyorPanel : PanelDefinition
         Info info = (Info)board.panel.info;
         if (info.Type == TYPE.END)
             return null;
-        Board next = Neighbour(board, info.Direction);
+        Board next = board.BoardEnumToReference(info.Direction);
         return next != null && next.panel.pnd is ConveyorPanel ? next : null;
     }
 
@@ -81,22 +81,6 @@ public class ConveyorPanel : PanelDefinition
     public Vector3 GetOutPosition(Board board)
     {
         return board.position + Step(((Info)board.panel.info).Direction);
-    }
-
-    // The neighbour on that side as laid out, not the one a portal would give.
-    static Board Neighbour(Board board, BoardDirection direction)
-    {
-        Point pt = board.PT;
-        switch (direction)
-        {
-            case BoardDirection.Top: pt.Y++; break;
-            case BoardDirection.Bottom: pt.Y--; break;
-            case BoardDirection.Left: pt.X--; break;
-            default: pt.X++; break;
-        }
-        if (pt.X < 0 || pt.X >= GameManager.WIDTH || pt.Y < 0 || pt.Y >= GameManager.HEIGHT)
-            return null;
-        return JMFUtils.GM[pt];
     }
 
     Vector3 Step(BoardDirection direction)

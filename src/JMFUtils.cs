@@ -30,4 +30,14 @@ public static class JMFUtils
             go.transform.DOMove(to, 0.5f).OnComplete(() => BMPool.Abandon(go));
         }
     }
+
+    /// <summary>
+    /// A copy of the piece's object flies from its cell to its mission counter in the overlay.
+    /// </summary>
+    public static void FlyToMission(GamePiece gp, string kind)
+    {
+        GameObject go = BMPool.GetItem(gp.thisPiece.name, GM.transform);
+        go.transform.position = gp.thisPiece.transform.position;
+        Scene.SendMessage<PlayOverlayHandler>("AnimateGainMissionItem", new object[] { go, kind });
+    }
 }

@@ -11,16 +11,6 @@ public class PenguinPiece : PieceDefinition
     {
         GM.penguinMatchCount++;
         JMFRelay.onChangeRemainPenguin(JMFUtils.WC.numberOfPenguin - GM.penguinMatchCount);
-        FlyToMission(gp, "Penguin");
-    }
-
-    /// <summary>
-    /// A copy of the piece's object flies from its cell to its mission counter in the overlay.
-    /// </summary>
-    public static void FlyToMission(GamePiece gp, string kind)
-    {
-        GameObject go = BMPool.GetItem(gp.thisPiece.name, JMFUtils.GM.transform);
-        go.transform.position = gp.thisPiece.transform.position;
-        Scene.SendMessage<PlayOverlayHandler>("AnimateGainMissionItem", new object[] { go, kind });
+        JMFUtils.FlyToMission(gp, "Penguin");
     }
 }

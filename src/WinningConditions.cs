@@ -403,7 +403,7 @@ public class WinningConditions : MonoBehaviour
                 icecreamConeCollected++;
             JMFRelay.onChangeRemainCollection(pop ? TREASURE_TYPE.ICE_POP : TREASURE_TYPE.ICECREAM_CONE,
                 pop ? icePop - icePopCollected : icecreamCone - icecreamConeCollected);
-            PenguinPiece.FlyToMission(board.piece, pop ? "IcePop" : "IcecreamCone");
+            JMFUtils.FlyToMission(board.piece, pop ? "IcePop" : "IcecreamCone");
             board.piece.Remove();
             BMSoundHelper.Play("collect");
         }
