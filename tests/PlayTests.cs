@@ -15,6 +15,12 @@ namespace Game.Tests
         const string NoMoves = "R Y G R Y G R Y G";
 
         /// <summary>
+        /// The top two rows of a board on which swap 6 7 5 7 lines up three greens at x 6 to 8 of
+        /// row 7, and nothing else lines up.
+        /// </summary>
+        internal static readonly string[] Match = { "G R Y G R Y G R Y", "Y G R Y G G R G G" };
+
+        /// <summary>
         /// A game on level index of the first theme, the levels before it cleared and the daily
         /// reward and tutorial seen; setup changes the level's data first.
         /// </summary>
@@ -24,19 +30,26 @@ namespace Game.Tests
             {
                 Session.DailyTaken();
                 PlayerPrefs.SetInt("Tutorial.0_0", 1);
-                Data.Theme theme = DataContainer<Data.Root>.Data.themes[0];
-                for (int i = 0; i < index; i++)
-                {
-                    theme.levels[i].record.Cleared = true;
-                    theme.levels[i].record.Grade = 1;
-                    theme.levels[i].record.Score = 1000;
-                    theme.levels[i].SaveContext();
-                }
+                Cleared(index, 1);
                 if (setup != null)
-                    setup(theme.levels[index]);
+                    setup(DataContainer<Data.Root>.Data.themes[0].levels[index]);
                 if (before != null)
                     before();
             });
+        }
+
+        /// <summary>
+        /// Records the first theme's levels before count cleared with grade stars.
+        /// </summary>
+        internal static void Cleared(int count, int grade)
+        {
+            foreach (Data.Level level in DataContainer<Data.Root>.Data.themes[0].levels.Take(count))
+            {
+                level.record.Cleared = true;
+                level.record.Grade = grade;
+                level.record.Score = 1000;
+                level.SaveContext();
+            }
         }
 
         /// <summary>
@@ -217,9 +230,8 @@ namespace Game.Tests
         [Fact]
         public void EachMissionCountsDownAndEndsTheLevel()
         {
-            // The swap 6 7 5 7 lines up three greens at x 6 to 8 of row 7; each level's goal is
-            // set within that match's reach.
-            string[] match = { "G R Y G R Y G R Y", "Y G R Y G G R G G" };
+            // Each level's goal is set within the reach of Match's swap, some with a row changed.
+            string[] match = null;
             var missions = new[]
             {
                 Tuple.Create(0, (Action<Data.Level>)(l => { l.allowedMoves = 1; }), "ScoreProgress/scoreText: \"0\""),
@@ -244,8 +256,7 @@ namespace Game.Tests
 
             foreach (var mission in missions)
             {
-                match[0] = "G R Y G R Y G R Y";
-                match[1] = "Y G R Y G G R G G";
+                match = (string[])Match.Clone();
                 using (Session game = Level(mission.Item1, level =>
                 {
                     level.allowedMoves = 2;
@@ -279,7 +290,7 @@ namespace Game.Tests
         {
             return Level(0, level =>
             {
-                Layout(level, "G R Y G R Y G R Y", "Y G R Y G G R G G");
+                Layout(level, Match);
                 level.panels = new int[81];
                 level.strengths = new int[81];
                 level.panelInfos = new string[81];
@@ -379,7 +390,7 @@ namespace Game.Tests
                 level.allowedMoves = 3;
                 level.scoreToReach = new[] { 60, 120, 1000000 };
                 level.scoreEndsGame = true;
-                Layout(level, "G R Y G R Y G R Y", "Y G R Y G G R G G");
+                Layout(level, Match);
             }))
             {
                 Enter(game, 0);
@@ -421,7 +432,7 @@ namespace Game.Tests
             {
                 level.allowedMoves = 1;
                 level.scoreToReach = new[] { 100000, 200000, 300000 };
-                Layout(level, "G R Y G R Y G R Y", "Y G R Y G G R G G", null, null, null, null, null, null, "R R G R Y G R Y G");
+                Layout(level, Match[0], Match[1], null, null, null, null, null, null, "R R G R Y G R Y G");
             }, () => PriveLio.Wallet.Gain("coin", coins, "test"));
         }
 
@@ -536,7 +547,7 @@ namespace Game.Tests
         {
             using (Session game = Level(17, level =>
             {
-                Layout(level, "G R Y G R Y G R Y", "Y G R Y G G R G G", null, null, "Rt Y G R Y G R Y G", null, null, null, "R R G R Y G R Y G");
+                Layout(level, Match[0], Match[1], null, null, "Rt Y G R Y G R Y G", null, null, null, "R R G R Y G R Y G");
                 level.fallBackTime = new int[81];
                 level.fallBackTime[4 * 9] = 2;
                 level.enableTimeBomb = false;

@@ -55,7 +55,7 @@ namespace Game.Tests
                 level.allowedMoves = 3;
                 level.scoreToReach = new[] { 60, 1000000, 1000000 };
                 level.scoreEndsGame = true;
-                PlayTests.Layout(level, "G R Y G R Y G R Y", "Y G R Y G G R G G");
+                PlayTests.Layout(level, PlayTests.Match);
             }))
             {
                 PlayTests.Enter(game, 0);

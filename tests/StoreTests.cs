@@ -20,7 +20,7 @@ namespace Game.Tests
             {
                 level.allowedMoves = 1;
                 level.scoreToReach = new[] { 10, 100000, 200000 };
-                PlayTests.Layout(level, null, "Y G R Y G G R G G");
+                PlayTests.Layout(level, PlayTests.Match);
             }, before);
         }
 

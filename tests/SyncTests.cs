@@ -108,7 +108,7 @@ namespace Game.Tests
                 level.allowedMoves = 3;
                 level.scoreToReach = new[] { 60, 120, 1000000 };
                 level.scoreEndsGame = true;
-                PlayTests.Layout(level, "G R Y G R Y G R Y", "Y G R Y G G R G G");
+                PlayTests.Layout(level, PlayTests.Match);
             }))
             {
                 game.WriteHomeFile("settings.txt", User);

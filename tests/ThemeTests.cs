@@ -10,20 +10,6 @@ namespace Game.Tests
     /// </summary>
     public class ThemeTests
     {
-        /// <summary>
-        /// Records the first theme's levels before count cleared with grade stars.
-        /// </summary>
-        static void Cleared(int count, int grade)
-        {
-            foreach (Data.Level level in DataContainer<Data.Root>.Data.themes[0].levels.Take(count))
-            {
-                level.record.Cleared = true;
-                level.record.Grade = grade;
-                level.record.Score = 1000;
-                level.SaveContext();
-            }
-        }
-
         [Fact]
         public void ThemePagesTurnAndLeave()
         {
@@ -53,7 +39,7 @@ namespace Game.Tests
         public void ThemesOpenWithTheirStarsOrCoins()
         {
             // Short of stars: the page says what is missing, and the key is not paid for.
-            using (Session game = new Session(() => { Session.DailyTaken(); Cleared(3, 2); }))
+            using (Session game = new Session(() => { Session.DailyTaken(); PlayTests.Cleared(3, 2); }))
             {
                 string shown = game.Run("click OnClickStart", "wait 2", "click OnClickNext", "wait 1", "click OnClickTheme Page1", "show");
                 Assert.Contains("popups: ThemePurchasePopup", shown);
@@ -65,7 +51,7 @@ namespace Game.Tests
             }
 
             // With the stars, the page opens as it is shown; with the coins, too, for its price.
-            using (Session game = new Session(() => { Session.DailyTaken(); Cleared(4, 3); PriveLio.Wallet.Gain("coin", 350, "test"); }))
+            using (Session game = new Session(() => { Session.DailyTaken(); PlayTests.Cleared(4, 3); PriveLio.Wallet.Gain("coin", 350, "test"); }))
             {
                 Assert.Contains("Page1: shown [subArea]", game.Run("click OnClickStart", "wait 2", "click OnClickNext", "wait 3", "show"));
                 Assert.Contains("Page3: shown [subArea]", game.Run("click OnClickNext", "wait 1", "click OnClickNext", "wait 3", "show"));
@@ -84,7 +70,7 @@ namespace Game.Tests
             {
                 level.allowedMoves = 1;
                 level.scoreToReach = new[] { 60, 100000, 200000 };
-                PlayTests.Layout(level, "G R Y G R Y G R Y", "Y G R Y G G R G G");
+                PlayTests.Layout(level, PlayTests.Match);
             }, () => PriveLio.Wallet.Gain("coin", 100, "test")))
             {
                 string shown = game.Run("click OnClickStart", "wait 2", "show");
@@ -152,8 +138,8 @@ namespace Game.Tests
             {
                 level.allowedMoves = 1;
                 level.scoreToReach = new[] { 10, 20, 30 };
-                PlayTests.Layout(level, "G R Y G R Y G R Y", "Y G R Y G G R G G");
-            }, () => { Cleared(99, 3); PriveLio.Wallet.Gain("coin", 1000, "test"); }))
+                PlayTests.Layout(level, PlayTests.Match);
+            }, () => { PlayTests.Cleared(99, 3); PriveLio.Wallet.Gain("coin", 1000, "test"); }))
             {
                 PlayTests.Enter(game, 99);
                 string shown = game.Run("swap 6 7 5 7", "wait 8", "show");
