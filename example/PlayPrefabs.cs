@@ -21,8 +21,16 @@ namespace Example
             Simulation.RegisterPrefab("PausePopup", null, typeof(PausePopupHandler));
             Simulation.RegisterPrefab("HowToPlayPopup", Lengths("pages", 3), typeof(HowToPlayPopupHandler));
             Simulation.RegisterPrefab("BuyPopup", Lengths("itemIcons", 1, "prices", 3), typeof(BuyPopupHandler));
-            Simulation.RegisterPrefab("FailPopup", Lengths("rewards", 3, "buttons", 2), typeof(FailPopupHandler));
-            Simulation.RegisterPrefab("ClearPopup", Lengths("stars", 3, "rewards", 3, "particles", 3, "buttons", 3), typeof(ClearPopupHandler));
+            GameObject fail = Simulation.RegisterPrefab("FailPopup", Lengths("rewards", 3, "buttons", 2), typeof(FailPopupHandler));
+            GameObject clear = Simulation.RegisterPrefab("ClearPopup", Lengths("stars", 3, "rewards", 3, "particles", 3, "buttons", 3), typeof(ClearPopupHandler));
+            // Each result button is its sprite and collider, which take touches once it has faded in.
+            foreach (ClearPopupButton[] buttons in new[] { fail.GetComponent<FailPopupHandler>().buttons, clear.GetComponent<ClearPopupHandler>().buttons })
+                foreach (ClearPopupButton button in buttons)
+                {
+                    UnityEngine.Object.DestroyImmediate(button.buttonCollider.gameObject);
+                    button.buttonCollider = (BoxCollider)Simulation.Attach(button.gameObject, typeof(BoxCollider));
+                    button.sprites = new tk2dBaseSprite[] { (tk2dSprite)Simulation.Attach(button.gameObject, typeof(tk2dSprite)) };
+                }
             foreach (Type popup in new[] { typeof(ThemeOpenPopupHandler), typeof(ThemeClearPopupHandler), typeof(ThemePurchasePopupHandler),
                 typeof(AreaClearPopupHandler), typeof(RatePopupHandler), typeof(FanLetterPopupHandler) })
                 Simulation.RegisterPrefab(popup.Name.Replace("Handler", string.Empty), null, popup);
@@ -166,6 +174,11 @@ namespace Example
                 Simulation.Attach(handler.itemButtons[i].gameObject, typeof(tk2dSprite));
                 Simulation.Attach(handler.itemButtons[i].gameObject, typeof(BoxCollider));
             }
+            // The hammer and cross-bomb toggles are their item buttons, so a lock reaches them.
+            UnityEngine.Object.DestroyImmediate(handler.hammerItem.gameObject);
+            UnityEngine.Object.DestroyImmediate(handler.boomItem.gameObject);
+            handler.hammerItem = (tk2dUIToggleButton)Simulation.Attach(handler.itemButtons[(int)PLAY_ITEM_TYPE.HAMMER].gameObject, typeof(tk2dUIToggleButton));
+            handler.boomItem = (tk2dUIToggleButton)Simulation.Attach(handler.itemButtons[(int)PLAY_ITEM_TYPE.BOMB].gameObject, typeof(tk2dUIToggleButton));
 
             // The mission views in MISSION_TYPE's order, each hidden until its level shows it; a view
             // of two goals keeps each goal's icon and count under its slot "A" or "B".

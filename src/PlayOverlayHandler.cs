@@ -230,6 +230,8 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 		JMFRelay.dlgOnGameOver += this.OnGameOver;
 		JMFRelay.dlgOnStartBonus += this.OnStartBonus;
 		JMFRelay.dlgOnPlayerMove += this.OnPlayerMove;
+		JMFRelay.dlgOnChangeRemainMove += this.OnChangeRemainMove;
+		JMFRelay.dlgOnChangeRemainTime += this.OnChangeRemainTime;
 
 		// Polls for a promotion once a second, starting one second after the overlay opens;
 		// OnLeaveUIOveray cancels the polling.
@@ -250,6 +252,8 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 		JMFRelay.dlgOnGameOver -= this.OnGameOver;
 		JMFRelay.dlgOnStartBonus -= this.OnStartBonus;
 		JMFRelay.dlgOnPlayerMove -= this.OnPlayerMove;
+		JMFRelay.dlgOnChangeRemainMove -= this.OnChangeRemainMove;
+		JMFRelay.dlgOnChangeRemainTime -= this.OnChangeRemainTime;
 		
 		CancelInvoke("UpdatePromotion");
 		this.plan = null;
@@ -263,6 +267,9 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 			this.itemButtons[i].Reset();
 
 		UpdateItems();
+
+		// Sends the level's starting counts, the moves or seconds left among them.
+		Invalidate();
 	}
 
 	private void OnPanelClick(Point pt)
@@ -311,7 +318,7 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 			wc.icePop - wc.icePopCollected);
 		JMFRelay.onChangeRemainCollection(TREASURE_TYPE.ICECREAM_CONE,
 			wc.icecreamCone - wc.icecreamConeCollected);
-		JMFRelay.onChangeRemainPenguin(gm.penguinMatchCount);
+		JMFRelay.onChangeRemainPenguin(wc.numberOfPenguin - gm.penguinMatchCount);
 
 		JMFRelay.onChangeRemainYetiHealth(wc.yetiHealth);
 
@@ -457,6 +464,19 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 	private void OnPlayerMove()
 	{
 		Equipment = GAME_ITEM.NONE;
+	}
+
+	private void OnChangeRemainMove(int remain)
+	{
+		this.winningConditionLabel.text = remain.ToString();
+		this.winningConditionLabel.Commit();
+	}
+
+	// A timer game shows the whole seconds left, counting 60 down to 0.
+	private void OnChangeRemainTime(float remain)
+	{
+		this.winningConditionLabel.text = Mathf.CeilToInt(remain).ToString();
+		this.winningConditionLabel.Commit();
 	}
 
 	private void OnClickTimeOrMove(tk2dUIItem item)

@@ -310,7 +310,7 @@ namespace Game.Tests
 
         static string Hammer(Session game, int x, int y)
         {
-            return game.Run("click OnClickHammer hammerItem", "tap " + x + " " + y, "wait 2", "show");
+            return game.Run("click OnClickHammer itemButtons[1]", "tap " + x + " " + y, "wait 2", "show");
         }
 
         [Fact]
@@ -498,13 +498,13 @@ namespace Game.Tests
                 Assert.Contains("itemButtons[2]/itemCount: \"\"", shown);
 
                 // The hammer smashes the cell tapped and is used up.
-                Assert.Contains("itemText: \"SMASH JEWEL WITH HAMMER.\"", game.Run("click OnClickHammer hammerItem", "show"));
+                Assert.Contains("itemText: \"SMASH JEWEL WITH HAMMER.\"", game.Run("click OnClickHammer itemButtons[1]", "show"));
                 shown = game.Run("tap 4 4", "wait 2", "show");
                 Assert.Contains("itemButtons[1]/itemCount: \"1\"", shown);
                 Assert.True(Number(shown, "score") > 0);
 
                 // With none, the cross bomb is offered for coins.
-                shown = game.Run("click OnClickBoom boomItem", "show");
+                shown = game.Run("click OnClickBoom itemButtons[2]", "show");
                 Assert.Contains("popups: BuyPopup", shown);
                 Assert.Contains("title: \"CROSS BOMB\"", shown);
                 shown = game.Run("click OnClickBuy3", "wait 1", "show");

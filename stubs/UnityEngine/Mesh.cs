@@ -1,9 +1,7 @@
-// Stand-in for Unity's engine (UnityEngine): a mesh's vertices and triangles; nothing is drawn.
+// Stand-in for Unity's engine (UnityEngine): a mesh, blank; nothing is drawn.
 namespace UnityEngine
 {
     public class Mesh : Object
     {
-        public Vector3[] vertices = new Vector3[0];
-        public int[] triangles = new int[0];
     }
 }
