@@ -130,6 +130,8 @@ namespace Game.Tests
                 Assert.Contains("score: 0, moves left: 20", shown);
                 Assert.Contains("overlay: PlayOverlay, TutorialOverlay", shown);
                 Assert.Contains("overlay: PlayOverlay\n", game.Run("click OnClick", "show"));
+                // The items are locked on the first level: the hammer takes no tap.
+                Assert.Contains("itemButtons[1] takes no touches now", game.Run("click OnClickHammer itemButtons[1]"));
 
                 game.Restart();
                 Enter(game, 0);
@@ -151,6 +153,7 @@ namespace Game.Tests
                 // Three greens in the top row: they go, the score rises and a move is spent.
                 shown = game.Run("swap 6 8 5 8", "wait 3", "show");
                 Assert.Equal(19, Number(shown, "moves left"));
+                Assert.Contains("winningConditionLabel: \"19\"", shown);
                 Assert.True(Number(shown, "score") > 0);
                 Assert.Equal("R", Cell(shown, 5, 8));
                 Assert.DoesNotContain("..", Cell(shown, 7, 8));
