@@ -472,7 +472,7 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 		this.winningConditionLabel.Commit();
 	}
 
-	// A timer game shows the whole seconds left, counting 60 down to 0.
+	// A timer game shows the whole seconds left, rounded up, so it reads 0 only when time is up.
 	private void OnChangeRemainTime(float remain)
 	{
 		this.winningConditionLabel.text = Mathf.CeilToInt(remain).ToString();
