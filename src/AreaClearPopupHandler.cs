@@ -52,7 +52,7 @@ public class AreaClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 		// Shifts the line so its rendered centre lines up with the popup's x position.
 		var bound = Scene.GetRenderBound(this.descriptionLine1);
 		var offset = this.transform.position.x - bound.center.x;
-		descriptionLine1.transform.localPosition = new Vector3(offset,.77f,0);
+		descriptionLine1.transform.localPosition = new Vector3(descriptionLine1.transform.localPosition.x + offset,.77f,0);
 	}
 
 	public void OnLeavePopup() {

@@ -201,8 +201,8 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
         int missionCount = 1;
 
-        // Sized 3 to match the mission slots; a level with more than two non-zero extra goals
-        // would overflow it and missions.
+        // Sized 3 to match the mission slots; a level with more than two non-zero special-jewel
+        // goals would overflow it and missions.
         bool[] fails = new bool[3];
 
         //For score
@@ -235,8 +235,8 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         else if (level.isGetTypesGame)
         {
             // Only colours with a positive target take a slot, so slots are packed and do not
-            // match colour indices.
-            for (int i = 0; i < level.numToGet.Length; ++i)
+            // match colour indices; colours past the last slot are not shown.
+            for (int i = 0; i < level.numToGet.Length && missionCount < missions.Length; ++i)
             {
                 if (level.numToGet[i] <= 0)
                     continue;

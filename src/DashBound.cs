@@ -17,7 +17,7 @@ public class DashBound : MonoBehaviour {
         float border = this.blockScale * this.border * 0.01f;
         float round = this.blockScale * this.round * 0.01f;
         float lineWidth = this.blockScale * this.lineWidth * 0.01f;
-        float lineScale = 3.0f;
+        float lineScale = this.lineUVScale;
 
         if (this.mesh != null)
         {
@@ -37,7 +37,7 @@ public class DashBound : MonoBehaviour {
         // 0.28.
         float round = rc.width * this.round * 0.01f;
         float lineWidth = this.blockScale * this.lineWidth * 0.01f;
-        float lineUVScale = 3.0f;
+        float lineUVScale = this.lineUVScale;
 
         if (this.mesh != null)
         {

@@ -315,12 +315,13 @@ public static class DataSyncManager
     }
 
     /// <summary>
-    /// Edits and returns the deserialized server data. Only entries present on the server survive:
-    /// with 3 server themes and 5 on the device, the result has 3.
+    /// Edits and returns the deserialized server data. Themes, levels and missions that the server
+    /// lacks are taken from the device: with 3 server themes and 5 on the device, the result has 5.
     /// </summary>
     private static PlayerSaveData GetBetterDataBetweenDeviceAndServer(string data)
     {
         PlayerSaveData serverData = JsonReader.Deserialize<PlayerSaveData>(data);
+        PlayerSaveData deviceData = GetDeviceData();
 
         for (int i = 0; i < serverData.themes.Count && i < DataContainer<Data.Root>.Data.themes.Length; i++)
         {
@@ -344,10 +345,16 @@ public static class DataSyncManager
                 tOld.Score = Mathf.Max(tOld.Score, tNew.record.Score);
                 tOld.Cleared = tOld.Cleared || tNew.record.Cleared;
             }
+
+            while (tPlayer.levelRecords != null && tPlayer.levelRecords.Count < tTheme.levels.Length)
+                tPlayer.levelRecords.Add(deviceData.themes[i].levelRecords[tPlayer.levelRecords.Count]);
         }
 
+        for (int i = serverData.themes.Count; i < deviceData.themes.Count; i++)
+            serverData.themes.Add(deviceData.themes[i]);
+
         // Each item keeps the larger count of the two.
-        PlayerSaveData.GameItems device = GetDeviceData().items;
+        PlayerSaveData.GameItems device = deviceData.items;
         if (serverData.items == null)
             serverData.items = device;
         foreach (var item in typeof(PlayerSaveData.GameItems).GetProperties())
@@ -362,6 +369,12 @@ public static class DataSyncManager
                 // progresses.
                 serverData.missions[i].state = Mathf.Max(serverData.missions[i].state, (int)achievement.State);
             }
+        }
+
+        foreach (PlayerSaveData.Mission mission in deviceData.missions)
+        {
+            if (!serverData.missions.Exists(m => m.id == mission.id))
+                serverData.missions.Add(mission);
         }
 
         return serverData;

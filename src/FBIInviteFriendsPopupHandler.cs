@@ -114,10 +114,11 @@ public class FBIInviteFriendsPopupHandler : MonoBehaviour, IHandlerBase, IPopupW
 			fc.transform.localPosition = Vector3.zero;
 
 			FBUser fbu = _friendList[i];
-			// The photo arrives asynchronously; fc and fbu are per-iteration locals so each
-			// callback updates its own card.
+			// The photo arrives asynchronously; fc and fbu are per-iteration locals, and a card
+			// that has since gone back to the pool or shows another friend keeps its photo.
 			fbu.RequestPicture(success => {
-				fc.UpdatePhoto(fbu.Picture);
+				if (fc.User == fbu)
+					fc.UpdatePhoto(fbu.Picture);
 			});
 
 			fc.SetData(_friendList[i]);

@@ -1516,6 +1516,7 @@ public class GameManager : MonoBehaviour
                 suggestedPieces.Add(suggestedBoards[UnityEngine.Random.Range(0, suggestedBoards.Count)].piece.thisPiece);
                 pieceOriginalSize = suggestedPieces[0].transform.localScale;
                 suggestedBoards.Clear();
+                StopCoroutine("CoSuggestPiece");
                 StartCoroutine("CoSuggestPiece");
                 isCheckingPossibleMoves = false;
             }
@@ -3562,12 +3563,12 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// Clears every coroutine, including the pump, so its flag is reset here because the pump
-    /// cannot reset it itself. Boards get their game-start setup only on the first call, while the
-    /// state is NULL.
+    /// cannot reset it itself. Boards get their game-start setup while the state is NULL or, after
+    /// a Reset, PENDING.
     /// </summary>
     public void ReadyGame()
     {
-        if (State == JMF_GAMESTATE.NULL)
+        if (State == JMF_GAMESTATE.NULL || State == JMF_GAMESTATE.PENDING)
         {
             Board bd;
 
@@ -3598,11 +3599,11 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts the pump only from NULL, so calling it twice cannot run two loops.
+    /// Starts the pump only from NULL or PENDING, so calling it twice cannot run two loops.
     /// </summary>
     public void StartGame()
     {
-        if (State == JMF_GAMESTATE.NULL)
+        if (State == JMF_GAMESTATE.NULL || State == JMF_GAMESTATE.PENDING)
         {
             State = JMF_GAMESTATE.ACTIVE;
 

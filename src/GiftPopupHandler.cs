@@ -53,11 +53,9 @@ public class GiftPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		moveIcon.transform.localPosition = new Vector3(0, 0, 1);
 
 		// prevCoin is taken before delivery, so the counter animates from the old balance to
-		// prevCoin + sumCoin.
+		// prevCoin + sumCoin, the coins that DeliverGift grants.
 		prevCoin = Wallet.GetItemCount("coin");
-		// sumCoin only counts the first reward of the first item, while DeliverGift grants all of
-		// them.
-		sumCoin = item.rewards[0].count;
+		sumCoin = 0;
 		isClick = false;
 
 		BMSoundHelper.Play("giftbox_reward");
@@ -128,7 +126,11 @@ public class GiftPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 				continue;
 
 			foreach(ShopItem.Package package in shopItem.rewards)
+			{
 				Wallet.Gain(package.itemId, package.count, "gift");
+				if(package.itemId == "coin")
+					sumCoin += package.count;
+			}
 		}
 
 		// Marks this plan as delivered under the key "PromotionPlanner." plus the plan name.

@@ -63,10 +63,12 @@ public class JewelMission : MonoBehaviour {
     }
 
     /// <summary>
-    /// Throws if the index is not among the kinds shown, since the dictionary is read without a
-    /// check.
+    /// Kinds past the two shown have no counter, so their updates are ignored.
     /// </summary>
     void OnChangeRemainJewel(int index, int remainCount) {
+        if(!jewelDict.ContainsKey(index))
+            return;
+
         remainCount = Mathf.Max(0, remainCount); // just for debug
 
         var textMesh = jewelDict[index];

@@ -105,7 +105,8 @@ public class MissionPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 			card.SetData(achievements[i]);
 			card.transform.localPosition = prevPos;
 			missionUI.Add(card.gameObject);
-			// Handler is added on each SetData; pooled cards are reused across openings.
+			// Pooled cards are reused, so the handler is removed before it is added again.
+			card.OnGainReward -= OnGainReward;
 			card.OnGainReward += OnGainReward;
 		}
 	}

@@ -154,9 +154,8 @@ public class PlayReadyPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		}
 		else if(level.isGetTypesGame)
 		{
-			// Only colours with a positive target get a slot; more than two would run past the
-			// three mission slots.
-			for(int i=0; i<level.numToGet.Length; ++i)
+			// Only colours with a positive target get a slot, as many as the mission slots hold.
+			for(int i=0; i<level.numToGet.Length && arrangeIndex < missionIcons.Length; ++i)
 			{
 				if(level.numToGet[i] <= 0)
 					continue;

@@ -20,9 +20,12 @@ public class ScoreProgress : MonoBehaviour {
 		JMFRelay.dlgOnAchieveScore += OnAchieveScore;
 	}
 
+	void OnDisable() {
+		OnLeaveScene();
+	}
+
 	/// <summary>
-	/// Handlers are removed only here, not in OnDisable, so this must be called before the object
-	/// goes away.
+	/// Handlers are removed here, when the scene is left, and whenever the panel is disabled.
 	/// </summary>
 	public void OnLeaveScene(){
 		JMFRelay.dlgOnGameReady -= OnGameReady;
@@ -58,8 +61,8 @@ public class ScoreProgress : MonoBehaviour {
 		AnimateGain(scoreText.transform.parent.gameObject);
 
 		// The mask shrinks from width 4 to 0 as the score nears the top milestone. A score of 2000
-		// of 4000 leaves width 2. Past the top milestone the width goes negative.
-		progressMask.size = new Vector2((1 - score * 1f / JMFUtils.WC.scoreMilestone3) * 4, 0.5f);
+		// of 4000 leaves width 2. Past the top milestone the width stays 0.
+		progressMask.size = new Vector2(Mathf.Max(0, 1 - score * 1f / JMFUtils.WC.scoreMilestone3) * 4, 0.5f);
 		progressMask.Build();
 	}
 

@@ -173,7 +173,6 @@ public class WinningConditions : MonoBehaviour
         GameoverReason = GAMEOVER_REASON.NONE;
         SnowmanPanel.ResetDestroyedCount();
 
-        GM.State = JMF_GAMESTATE.NULL;
         GM.ReadyGame();
     }
 

@@ -115,7 +115,7 @@ public class tk2dUIColorItem : MonoBehaviour
                     {
                         // A child with its own tk2dUIColorItem uses that item's downColor, so it
                         // tints the same whether pressed directly or through this parent.
-                        tk2dUIColorItem item = (cmp as Component).GetComponent<tk2dUIColorItem>();
+                        tk2dUIColorItem item = tfs[i].GetComponent<tk2dUIColorItem>();
                         if (item == null)
                         {
                             colorObjects.Add(cmp, new ColorSet(col, downColor));

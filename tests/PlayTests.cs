@@ -121,7 +121,7 @@ namespace Game.Tests
                 Assert.Contains("scene: PlayScene", shown);
                 Assert.Contains("popups: RibbonPopup", shown);
                 Assert.Contains("missionBriefing: \"GET 1000 POINTS / IN 20 MOVES!\"", shown);
-                Assert.Contains("board (NULL)", shown);
+                Assert.Contains("board (PENDING)", shown);
 
                 // After the ribbon the board plays, and the first level's tutorial shows once.
                 shown = game.Run("wait 3", "show");
@@ -273,6 +273,13 @@ namespace Game.Tests
                     Assert.True(!shown.Contains(mission.Item3), mission.Item1 + ": " + shown);
                     Assert.True(shown.Contains("popups: ClearPopup"), mission.Item1 + ": " + shown);
                 }
+            }
+
+            // A third jewel kind counts down on the board, though the mission shows only two.
+            using (Session game = Level(2, level => { level.numToGet = new[] { 1, 1, 3, 0, 0, 0 }; Layout(level, Match); }))
+            {
+                Assert.Contains("A/countA: \"1\"", Enter(game, 2) + game.Show());
+                Assert.Contains("jewels R 1 Y 1 G 0", game.Run("swap 6 7 5 7", "wait 4", "show"));
             }
 
             // A timer level counts down while it is played.

@@ -17,7 +17,19 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
             object routine = World.Invoke(this, methodName, value);
-            return routine is IEnumerator ? World.StartCoroutine(this, (IEnumerator)routine) : null;
+            if (!(routine is IEnumerator))
+                return null;
+            Coroutine c = World.StartCoroutine(this, (IEnumerator)routine);
+            c.methodName = methodName;
+            return c;
+        }
+
+        /// <summary>
+        /// Stops the coroutines started by this method name.
+        /// </summary>
+        public void StopCoroutine(string methodName)
+        {
+            World.StopCoroutines(this, methodName);
         }
 
         public void StopCoroutine(IEnumerator routine)

@@ -280,7 +280,7 @@ namespace UnityEngine
         internal static void StopCoroutines(MonoBehaviour mb, object which)
         {
             foreach (Coroutine c in coroutines)
-                if (c.owner == mb && (which == null || ReferenceEquals(c, which) || ReferenceEquals(c.routine, which)))
+                if (c.owner == mb && (which == null || ReferenceEquals(c, which) || ReferenceEquals(c.routine, which) || Equals(c.methodName, which)))
                     c.finished = true;
         }
 
