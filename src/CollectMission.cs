@@ -71,7 +71,7 @@ public class CollectMission : MonoBehaviour
     }
 
     /// <summary>
-    /// Only ICE_POP and ICECREAM_CONE map to a counter.
+    /// Only ICE_POP and ICECREAM_CONE map to a counter; any other type leaves both as they are.
     /// </summary>
     void OnChangeRemainCollection(TREASURE_TYPE type, int remainCount)
     {
@@ -92,6 +92,8 @@ public class CollectMission : MonoBehaviour
                     targetCompleteIcon = completeIconB;
                     break;
                 }
+            default:
+                return;
         }
 
         targetCountText.text = remainCount.ToString();
