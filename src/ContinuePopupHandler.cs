@@ -119,7 +119,7 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
         itemIcon.spriteName = level.isTimerGame ? "item_timer" : "item_move";
 
-        bool isBombGameOver = GameManagerExt.DidGameOverByTimeBomb(JMFUtils.GM);
+        bool isBombGameOver = JMFUtils.GM.DidGameOverByTimeBomb();
         int itemCount = 0;
 
         for (int i = 0; i < items.Length; ++i)
@@ -181,7 +181,7 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
         // The bomb item was placed at -ITEM_GAP_X, outside the normal run, so the row is shifted
         // right by one gap to compensate.
-        if (GameManagerExt.DidGameOverByTimeBomb(JMFUtils.GM))
+        if (JMFUtils.GM.DidGameOverByTimeBomb())
         {
             parent.localPosition += Vector3.right * ITEM_GAP_X;
         }

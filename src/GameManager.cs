@@ -134,7 +134,7 @@ public class GameManager : MonoBehaviour
 
     Board[,] boards;
 
-    BoardDirection[] bd;
+    BoardDirection[] fallDirections;
 
     List<Board> suggestedBoards = new List<Board>();
     List<GameObject> suggestedPieces = new List<GameObject>();
@@ -209,9 +209,9 @@ public class GameManager : MonoBehaviour
     {
         get
         {
-            for (int y = 0; y < 9; y++)
+            for (int y = 0; y < HEIGHT; y++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < WIDTH; x++)
                 {
                     if (this[x, y].isBeingDelayed || this[x, y].isFalling || this[x, y].isActive) return false;
                 }
@@ -309,7 +309,7 @@ public class GameManager : MonoBehaviour
             {
                 // Centres the grid on the origin: j - 4.5 + 0.5 is j - 4, so column 0 sits at -4
                 // and column 8 at +4 before scaling by Size.
-                Vector3 p = new Vector3((float)j - 4.5f + .5f, (float)i - 4.5f + .5f, 0) ;
+                Vector3 p = new Vector3(j - 4.5f + .5f, i - 4.5f + .5f, 0) ;
                 boards[j, i] = new Board(this, new Point(j, i), p * Size);
 
                 this[j, i].ResetPanel(null, 0, 0, null);
@@ -318,11 +318,9 @@ public class GameManager : MonoBehaviour
         }
 
         // Neighbour links need every cell to exist, so they are set in a second pass.
-        Board bd;
         foreach (Board b in boards)
         {
-            bd = b;
-            bd.InitNeighbourReferences();
+            b.InitNeighbourReferences();
         }
     }
 
@@ -372,9 +370,9 @@ public class GameManager : MonoBehaviour
 
         // Layout arrays are read in row order from the top row down, so bIdx 0 is cell (0, 8) and
         // bIdx 80 is cell (8, 0).
-        for (int y = WIDTH - 1; y >= 0; y--)
+        for (int y = HEIGHT - 1; y >= 0; y--)
         {
-            for (int x = 0; x < HEIGHT; x++)
+            for (int x = 0; x < WIDTH; x++)
             {
                 PanelDefinition panelType = panelTypes[boardLayout.panelArray[bIdx]];
 
@@ -383,7 +381,7 @@ public class GameManager : MonoBehaviour
                 this[x, y].ResetPanel(panelType, boardLayout.pStrength[bIdx] - 1, boardLayout.shaded[bIdx], panelType.ConvertToPanelInfo( boardLayout.panelInfos[bIdx] ) );
                 this[x, y].ResetPiece(GetPieceType<NormalPiece>(), GetRandomType());
 
-                if (boardLayout.panelArray[bIdx] != 1 && boardLayout.panelArray[bIdx] != 21) borders.Add(new Point(x, y));
+                if (boardLayout.panelArray[bIdx] != Data.Level.EMPTY_PANEL && boardLayout.panelArray[bIdx] != 21) borders.Add(new Point(x, y));
                 bIdx++;
             }
         }
@@ -396,12 +394,9 @@ public class GameManager : MonoBehaviour
         boardLayout.SetupGamePieces();
 
 
-        Board bd;
-
         foreach (Board b in boards)
         {
-            bd = b;
-            bd.init();
+            b.init();
         }
 
         score = 0;
@@ -446,11 +441,11 @@ public class GameManager : MonoBehaviour
     {
         conveyors.Clear();
 
-        List<Board> flags = new List<Board>();
+        List<Board> visited = new List<Board>();
 
-        for (int y = 0; y < 9; y++)
+        for (int y = 0; y < HEIGHT; y++)
         {
-            for (int x = 0; x < 9; x++)
+            for (int x = 0; x < WIDTH; x++)
             {
                 BoardPanel panel = this[x, y].panel;
 
@@ -460,14 +455,14 @@ public class GameManager : MonoBehaviour
                 {
                     List<Board> list = new List<Board>();
                     list.Add(this[x, y]);
-                    flags.Add(this[x, y]);
+                    visited.Add(this[x, y]);
 
                     conveyors.Add(this[x, y], list);
                 }
             }
         }
 
-        // Cells reached here are added to flags, so the loop pass below will not start a second
+        // Cells reached here are added to visited, so the loop pass below will not start a second
         // chain on them.
         foreach (Board key in conveyors.Keys)
         {
@@ -477,32 +472,32 @@ public class GameManager : MonoBehaviour
             while (board != null)
             {
                 list.Add(board);
-                flags.Add(board);
+                visited.Add(board);
                 board = (board.panel.pnd as ConveyorPanel).GetNext(board);
             }
         }
 
-        for (int y = 0; y < 9; y++)
+        for (int y = 0; y < HEIGHT; y++)
         {
-            for (int x = 0; x < 9; x++)
+            for (int x = 0; x < WIDTH; x++)
             {
-                if (flags.Contains(this[x, y])) continue;
+                if (visited.Contains(this[x, y])) continue;
 
                 if ((this[x, y].panel.pnd is ConveyorPanel) == false) continue;
 
                 List<Board> list = new List<Board>();
                 list.Add(this[x, y]);
-                flags.Add(this[x, y]);
+                visited.Add(this[x, y]);
                 conveyors.Add(this[x, y], list);
 
                 Board board = (this[x, y].panel.pnd as ConveyorPanel).GetNext(this[x, y]);
 
                 while (board != null)
                 {
-                    if (flags.Contains(board)) break;
+                    if (visited.Contains(board)) break;
 
                     list.Add(board);
-                    flags.Add(board);
+                    visited.Add(board);
 
                     board = (board.panel.pnd as ConveyorPanel).GetNext(board);
                 }
@@ -823,9 +818,9 @@ public class GameManager : MonoBehaviour
 
         for (int i = 0; i < 10; i++)
         {
-            for (int y = 0; y < 9; y++)
+            for (int y = 0; y < HEIGHT; y++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < WIDTH; x++)
                 {
                     this[x, y].Reset(GetPieceType<NormalPiece>(), GetRandomType());
                 }
@@ -946,7 +941,7 @@ public class GameManager : MonoBehaviour
     {
         Debugger.Assert(_board != null, "GameManager.ConvertMysteryAfterDestroyed : Board is null.");
 
-        int panelType = 0;
+        int durability = 0;
 
         int index = -1;
 
@@ -954,9 +949,9 @@ public class GameManager : MonoBehaviour
 
         PieceDefinition piece = null;
 
-        int prob = GetMysteryConversionCaseIdx();
+        int caseIdx = GetMysteryConversionCaseIdx();
 
-        switch (prob)
+        switch (caseIdx)
         {
             case 0:
                 // Horizontal or vertical
@@ -1004,27 +999,27 @@ public class GameManager : MonoBehaviour
             // Cases 6 to 10 set the snow panel to levels 0 to 4 in order.
             case 6:
                 panel = GetPanelType<SnowPanel>();
-                panelType = 0;
+                durability = 0;
                 break;
 
             case 7:
                 panel = GetPanelType<SnowPanel>();
-                panelType = 1;
+                durability = 1;
                 break;
 
             case 8:
                 panel = GetPanelType<SnowPanel>();
-                panelType = 2;
+                durability = 2;
                 break;
 
             case 9:
                 panel = GetPanelType<SnowPanel>();
-                panelType = 3;
+                durability = 3;
                 break;
 
             case 10:
                 panel = GetPanelType<SnowPanel>();
-                panelType = 4;
+                durability = 4;
                 break;
 
 
@@ -1078,7 +1073,7 @@ public class GameManager : MonoBehaviour
 
         if (panel != null)
         {
-            _board.panel.setType(panel, panelType);
+            _board.panel.setType(panel, durability);
             JMFRelay.onChangeRemainShade();
 
             BeImmortalPanelForWhile(_board.PT, 0.3f);
@@ -1183,7 +1178,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private void Match()
     {
-        List<Board> dontclickcaballeros = new List<Board>();
+        List<Board> deferredBoards = new List<Board>();
         for (int matchIndx = pieceTypes.Length - 1; matchIndx >= 0; matchIndx--)
         {
             if (pieceTypes[matchIndx].createdByMatch == false) continue;
@@ -1193,7 +1188,7 @@ public class GameManager : MonoBehaviour
                 {
                     if (this[x, y].isActive == false)
                         continue;
-                    if (dontclickcaballeros.Contains(this[x, y]))
+                    if (deferredBoards.Contains(this[x, y]))
                         continue;
                     if (this[x, y].CanBeMatched == true)
                     {
@@ -1202,7 +1197,7 @@ public class GameManager : MonoBehaviour
 
                         if (MustBeDeferred(x, y, boardsX, boardsY))
                         {
-                            dontclickcaballeros.Add(this[x, y]);
+                            deferredBoards.Add(this[x, y]);
                         }
                         else
                         {
@@ -1211,7 +1206,7 @@ public class GameManager : MonoBehaviour
                     }
                     // Clearing isActive only after the last type has had its turn keeps earlier
                     // passes from hiding the cell from later ones.
-                    if (matchIndx == 0 && !dontclickcaballeros.Contains(this[x, y]))
+                    if (matchIndx == 0 && !deferredBoards.Contains(this[x, y]))
                     {
                         this[x, y].isActive = false;
                     }
@@ -1491,15 +1486,11 @@ public class GameManager : MonoBehaviour
             OnBoardStabilize();
 
             suggestedBoards.Clear();
-            Board bd;
-
             foreach (Board b in boards)
             {
-                bd = b;
-
-                if (bd.isFilled && bd.panel.isSwitchable() && CheckNeighbourMatch(bd))
+                if (b.isFilled && b.panel.isSwitchable() && CheckNeighbourMatch(b))
                 {
-                    suggestedBoards.Add(bd);
+                    suggestedBoards.Add(b);
                 }
             }
 
@@ -1581,7 +1572,7 @@ public class GameManager : MonoBehaviour
         if (State != JMF_GAMESTATE.ACTIVE)
             return;
 
-        FrogPiece fp = this[pt].pd is FrogPiece? this[pt].pd as FrogPiece : null;
+        FrogPiece fp = this[pt].pd as FrogPiece;
 
         if (EnabledFrogJump)
         {
@@ -1857,8 +1848,7 @@ public class GameManager : MonoBehaviour
 
                     bd.piece.thisPiece.transform.DOMove(pos, 1f).SetEase(Ease.Linear).OnComplete(() =>
                     {
-                        Vector3 v = bd.position;
-                        bd.piece.thisPiece.transform.position = v;
+                        bd.piece.thisPiece.transform.position = bd.position;
 
                         bd.isActive = true;
                         bd.isFalling = false;
@@ -2986,7 +2976,7 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        bd = new BoardDirection[]{
+        fallDirections = new BoardDirection[]{
                 BoardDirection.Left,
                 BoardDirection.Right,
                 BoardDirection.Bottom
@@ -3009,8 +2999,8 @@ public class GameManager : MonoBehaviour
         // cells further down are searched for one with a side neighbour that can feed it.
         if (tBoard.CausesLandslideEffect())
         {
-            Board boardL = tBoard.BoardEnumToReference(bd[0]);
-            Board boardR = tBoard.BoardEnumToReference(bd[1]);
+            Board boardL = tBoard.BoardEnumToReference(fallDirections[0]);
+            Board boardR = tBoard.BoardEnumToReference(fallDirections[1]);
 
 
             if (boardL != null && !boardL.CausesLandslideEffect() && boardL.AllowGravity())
@@ -3023,23 +3013,23 @@ public class GameManager : MonoBehaviour
             }
             if (tBoard != boardL && tBoard != boardR)
             {
-                List<Board> bot = tBoard.GetAllBoardInDirection(bd[2]);
+                List<Board> bot = tBoard.GetAllBoardInDirection(fallDirections[2]);
                 foreach (Board boardB in bot)
                 {
-                    if (boardB.BoardEnumToReference(bd[2]) == null)
+                    if (boardB.BoardEnumToReference(fallDirections[2]) == null)
                     {
                         break;
                     }
                     else
                     {
-                        pt = boardB.BoardEnumToReference(bd[2]).PT;
+                        pt = boardB.BoardEnumToReference(fallDirections[2]).PT;
 
                         if (this[pt].ReplacementNeeded() == false)
                         {
                             break;
                         }
-                        boardL = boardB.BoardEnumToReference(bd[0]);
-                        boardR = boardB.BoardEnumToReference(bd[1]);
+                        boardL = boardB.BoardEnumToReference(fallDirections[0]);
+                        boardR = boardB.BoardEnumToReference(fallDirections[1]);
                         if (boardL != null && !boardL.CausesLandslideEffect() && boardL.AllowGravity())
                         {
                             tBoard = boardL;
@@ -3109,9 +3099,9 @@ public class GameManager : MonoBehaviour
                 this[pt].applyTweeningAfterEffects(gravityDropSpeed, GetVectorEffect(pt));
             BMSoundHelper.Play("down", false, 1f);
         }
-        else if (this[pt].BoardEnumToReference(bd[2]) != null)
+        else if (this[pt].BoardEnumToReference(fallDirections[2]) != null)
         {
-            Drop(this[pt].BoardEnumToReference(bd[2]).PT);
+            Drop(this[pt].BoardEnumToReference(fallDirections[2]).PT);
         }
     }
     /// <summary>
@@ -3241,9 +3231,9 @@ public class GameManager : MonoBehaviour
                 this[pt].applyTweeningAfterEffects(gravityDropSpeed * .1f, GetVectorEffect(pt));
             BMSoundHelper.Play("down", false, 1f);
         }
-        else if (this[pt].BoardEnumToReference(bd[2]) != null)
+        else if (this[pt].BoardEnumToReference(fallDirections[2]) != null)
         {
-            Drop(this[pt].BoardEnumToReference(bd[2]).PT);
+            Drop(this[pt].BoardEnumToReference(fallDirections[2]).PT);
         }
     }
 
@@ -3538,10 +3528,8 @@ public class GameManager : MonoBehaviour
 
         List<Board> boards = new List<Board>();
 
-        Board b;
-        foreach (Board c in this.boards)
+        foreach (Board b in this.boards)
         {
-            b = c;
             if (BoardRadiusDistance(_board.PT, b.PT) == dist)
                 boards.Add(b);
         }
@@ -3570,12 +3558,9 @@ public class GameManager : MonoBehaviour
     {
         if (State == JMF_GAMESTATE.NULL || State == JMF_GAMESTATE.PENDING)
         {
-            Board bd;
-
             foreach (Board b in boards)
             {
-                bd = b;
-                bd.onGameStart();
+                b.onGameStart();
             }
         }
 
@@ -3791,9 +3776,9 @@ public class GameManager : MonoBehaviour
 
         List<Board> targetBoards = new List<Board>();
 
-        for (int y = 0; y < 9; y++)
+        for (int y = 0; y < HEIGHT; y++)
         {
-            for (int x = 0; x < 9; x++)
+            for (int x = 0; x < WIDTH; x++)
             {
                 if (!(this[x, y].panel.pnd is BasicPanel))
                     continue;
@@ -3942,11 +3927,11 @@ public class GameManager : MonoBehaviour
 
         Vector3 originScale = block.transform.localScale;
 
-        Vector3 startTransform = Yeti.Current.transform.position;
-        startTransform.y += 3;
-        startTransform.z -= 1;
+        Vector3 startPos = Yeti.Current.transform.position;
+        startPos.y += 3;
+        startPos.z -= 1;
 
-        block.transform.position = startTransform;
+        block.transform.position = startPos;
         block.transform.localScale = originScale * 0.5f;
 
         block.GetComponent<SpriteRenderer>().renderer.sortingLayerName = "Particle";

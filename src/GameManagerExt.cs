@@ -7,9 +7,9 @@ public static class GameManagerExt
         List<Board> boards = new List<Board>();
 
         // This assumes a 9x9 board.
-        for (int y = 0; y < 9; y++)
+        for (int y = 0; y < GameManager.HEIGHT; y++)
         {
-            for (int x = 0; x < 9; x++)
+            for (int x = 0; x < GameManager.WIDTH; x++)
             {
                 if (!( gm[x, y].panel.pnd is T))
                     continue;
@@ -30,9 +30,9 @@ public static class GameManagerExt
     {
         List<GamePiece> pieces = new List<GamePiece>();
 
-        for (int y = 0; y < 9; y++)
+        for (int y = 0; y < GameManager.HEIGHT; y++)
         {
-            for (int x = 0; x < 9; x++)
+            for (int x = 0; x < GameManager.WIDTH; x++)
             {
                 // Empty boards are skipped before the piece type is checked.
                 if (gm[x, y].isFilled == false)
@@ -54,7 +54,7 @@ public static class GameManagerExt
     /// </summary>
     public static bool DidGameOverByTimeBomb(this GameManager gm)
     {
-        var timebombs = GameManagerExt.GetPieces<TimeBombPiece>(JMFUtils.GM);
+        var timebombs = JMFUtils.GM.GetPieces<TimeBombPiece>();
         for (int i = 0; i < timebombs.Count; i++)
         {
             TimeBomb bomb = timebombs[i].thisPiece.GetComponent<TimeBomb>();

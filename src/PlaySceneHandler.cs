@@ -587,8 +587,8 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
     #region ContinueGame
     void ContinueGame()
     {
-		bool isTimeBombGameOver = GameManagerExt.DidGameOverByTimeBomb(JMFUtils.GM);
-		var timeBombPieces = GameManagerExt.GetPieces<TimeBombPiece>(JMFUtils.GM);
+		bool isTimeBombGameOver = JMFUtils.GM.DidGameOverByTimeBomb();
+		var timeBombPieces = JMFUtils.GM.GetPieces<TimeBombPiece>();
 
         // Five extra moves are added only when moves have run out; when time bombs caused the
         // loss, each bomb also gets five more turns.
