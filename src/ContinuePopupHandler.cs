@@ -371,9 +371,9 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
     private bool DidTimeBombExploded()
     {
-        for (int r = 0; r < 9; ++r)
+        for (int r = 0; r < GameManager.HEIGHT; ++r)
         {
-            for (int c = 0; c < 9; ++c)
+            for (int c = 0; c < GameManager.WIDTH; ++c)
             {
                 if (JMFUtils.GM[c, r].pd is TimeBombPiece)
                 {

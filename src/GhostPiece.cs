@@ -71,7 +71,7 @@ public class GhostPiece : PieceDefinition {
 		// stops after targetCount picks, or sooner if there are fewer candidates.
 		BMTool.ExecuteForEachRandomIndex(0, candidates.Count-1, (a)=> {
 			candidates[a].panel.setType( GM.GetPanelType<BasicPanel>() );
-			candidates[a].convertToSpecialNoDestroy( GM.pieceTypes[3], GM.GetRandomType() );
+			candidates[a].convertToSpecialNoDestroy( GM.pieceTypes[Data.Level.BOMB_PIECE], GM.GetRandomType() );
 			GM.BeImmortalPieceForWhile(candidates[a].PT, 0.3f);
 			var pathEffect = BMPool.GetItem("Lightning");
 			pathEffect.GetComponent<Lightning>().EmitLightning(_board.position, candidates[a].position, 0.3f);			

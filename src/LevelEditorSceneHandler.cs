@@ -38,7 +38,7 @@ public class LevelEditorSceneHandler : SingletonMonoBehaviour<LevelEditorSceneHa
 
     private bool isNew;
 
-    private readonly Point boardSize = new Point(9, 9);
+    private readonly Point boardSize = new Point(GameManager.WIDTH, GameManager.HEIGHT);
     private bool needContinuousKey = false;
     private float inputHoldSec;
 

@@ -13,35 +13,35 @@ public class Mission : MonoBehaviour
 
         if (JMFUtils.WC.isClearShadedGame)
         {
-            targets[0].SetActive(true);
+            targets[(int)MISSION_TYPE.SHADE].SetActive(true);
         }
         else if (JMFUtils.WC.isClearChocolateGame)
         {
-            targets[1].SetActive(true);
+            targets[(int)MISSION_TYPE.SNOWMAN].SetActive(true);
         }
         else if (JMFUtils.WC.isGetTypesGame)
         {
-            targets[2].SetActive(true);
+            targets[(int)MISSION_TYPE.JEWEL].SetActive(true);
         }
         else if (JMFUtils.WC.isTreasureGame)
         {
-            targets[3].SetActive(true);
+            targets[(int)MISSION_TYPE.COLLECT].SetActive(true);
         }
         else if (JMFUtils.WC.isSpecialJewelGame)
         {
-            targets[4].SetActive(true);
+            targets[(int)MISSION_TYPE.SPECIAL_JEWEL].SetActive(true);
         }
         else if (JMFUtils.WC.isPenguinGame)
         {
-            targets[5].SetActive(true);
+            targets[(int)MISSION_TYPE.PENGUIN].SetActive(true);
         }
         else if (JMFUtils.WC.isYetiGame)
         {
-            targets[6].SetActive(true);
+            targets[(int)MISSION_TYPE.YETI].SetActive(true);
         }
         else if(JMFUtils.WC.isTimerGame || JMFUtils.WC.isMaxMovesGame)
         {
-            targets[7].SetActive(true);
+            targets[(int)MISSION_TYPE.SCORE].SetActive(true);
         }
     }
 }

@@ -656,10 +656,10 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 		int maxCount = 0;
 		// Rows and columns are both scanned over a fixed 9 by 9 grid, so boards of other sizes are
 		// not covered by this measurement.
-		for (int y = 0; y < 9; ++y)
+		for (int y = 0; y < GameManager.HEIGHT; ++y)
 		{
 			List<bool> list = new List<bool>();
-			for (int x = 0; x < 9; ++x)
+			for (int x = 0; x < GameManager.WIDTH; ++x)
 			{
 				list.Add(JMFUtils.GM[x, y].panel.pnd is EmptyPanel);
 			}
@@ -680,10 +680,10 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 
 		#region Height
 		int heightMaxCount = 0;
-		for (int x = 0; x < 9; ++x)
+		for (int x = 0; x < GameManager.WIDTH; ++x)
 		{
 			List<bool> list = new List<bool>();
-			for (int y = 0; y < 9; ++y)
+			for (int y = 0; y < GameManager.HEIGHT; ++y)
 			{
 				list.Add(JMFUtils.GM[x, y].panel.pnd is EmptyPanel);
 			}
