@@ -124,7 +124,7 @@ namespace Example
                 bool single = PieceKinds[i] == "SpecialFive" || PieceKinds[i] == "SpecialFrogPiece" || pieceSkins[i] == typeof(SpiralSnow)
                     || pieceSkins[i] == typeof(IcePop) || pieceSkins[i] == typeof(IcecreamCone);
                 pd.skin = Skins(PieceKinds[i], single ? 1 : 6, pieceSkins[i]);
-                pd.createdByMatch = i <= 4 || (i >= 6 && i <= 9);
+                pd.createdByMatch = i <= Data.Level.SPECIAL_FIVE_PIECE || (i >= Data.Level.HORIZONTAL_FROG_PIECE && i <= Data.Level.SPECIAL_FROG_PIECE);
             }
 
             // The plain tile under every cell, then each panel's skins, one per durability.

@@ -77,7 +77,7 @@ namespace Game.Tests
                     string cell = cells[x];
                     level.colors[row * 9 + x] = "RYGBPO".IndexOf(cell[0]) + 1;
                     level.pieces[row * 9 + x] = cell == "@@" ? Data.Level.SPECIAL_FIVE_PIECE : cell == "ii" ? Data.Level.ICE_POP_PIECE
-                        : cell.Length == 1 ? 0 : cell[1] == 'p' ? Data.Level.PENGUIN_PIECE : cell[1] == 't' ? Data.Level.TIME_BOMB_PIECE : "-|*".IndexOf(cell[1]) + 1;
+                        : cell.Length == 1 ? Data.Level.NORMAL_PIECE : cell[1] == 'p' ? Data.Level.PENGUIN_PIECE : cell[1] == 't' ? Data.Level.TIME_BOMB_PIECE : "-|*".IndexOf(cell[1]) + 1;
                 }
             }
         }

@@ -455,7 +455,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Forgets every object, without running their scripts.
+        /// Destroys every object, running their OnDisable and OnDestroy, then forgets them all.
         /// </summary>
         internal static void Clear()
         {

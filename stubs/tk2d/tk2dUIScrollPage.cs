@@ -142,7 +142,7 @@ public class tk2dUIScrollPage : MonoBehaviour
     {
         GameObject page;
         if (pageTemplate != null)
-            page = (GameObject)Instantiate(pageTemplate);
+            page = Instantiate(pageTemplate);
         else
             page = new GameObject();
         page.name = "Page" + index;
