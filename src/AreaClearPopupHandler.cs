@@ -11,7 +11,7 @@ public class AreaClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 	/// <summary>
 	/// Level counts of consecutive areas: levels 0–29 are area 0, 30–59 area 1, 60–99 area 2.
 	/// </summary>
-	static int[] areaIndicese = new int[]{30, 30, 40};
+	static int[] areaLevelCounts = new int[]{30, 30, 40};
     [SerializeField]
     private Camera cam;
     [SerializeField]
@@ -71,8 +71,8 @@ public class AreaClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 	/// </summary>
 	int GetAreaIndex(int _index) {
 		var current = 0;
-		for(int i = 0; i < areaIndicese.Length; ++i) {
-			current += areaIndicese[i];
+		for(int i = 0; i < areaLevelCounts.Length; ++i) {
+			current += areaLevelCounts[i];
 			if(_index < current) {
 				return i;
 			}

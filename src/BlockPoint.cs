@@ -28,15 +28,15 @@ public class BlockPoint : BMRecycler {
         text.color = colors[colorIndex];
         text.text = point.ToString();
         text.Commit();
-        Color startColor = text.color;
+        Color fadedColor = text.color;
         // The fade target keeps the tint and only drops alpha to zero.
-        startColor.a = 0;
+        fadedColor.a = 0;
 
         var sequence = DOTween.Sequence();
         sequence.Append(text.transform.DOLocalMoveY(0.4f, 1.0f).SetEase(Ease.OutQuad));
         // The fade starts at 0.7 s and lasts 0.3 s, ending with the 1 s rise, after which the
         // object returns to the pool.
-        sequence.Insert(0.7f, DOTween.To(() => (Color)text.color, x => text.color = x, startColor, 0.3f));
+        sequence.Insert(0.7f, DOTween.To(() => text.color, x => text.color = x, fadedColor, 0.3f));
         sequence.OnComplete(() => BMPool.Abandon(gameObject));
     }
 }

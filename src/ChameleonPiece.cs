@@ -48,14 +48,14 @@ public class ChameleonPiece : PieceDefinition {
         if( !JMFUtils.WC.enableChameleon )
             return null;
 
-        bool res = false;
+        bool inSpawnColumn = false;
         foreach( var n in JMFUtils.WC.chameleonSpawnColumn) {
             if( n == pt.X ) {
-                res = true;
+                inSpawnColumn = true;
                 break;
             }
         }
-        if( !res) return null;
+        if( !inSpawnColumn) return null;
 
         return this.IsChanceOfSpawn()? this : null;
     }

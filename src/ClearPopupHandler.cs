@@ -367,11 +367,11 @@ public class ClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 					{
 						// The coin label counts up to the running total of rewards shown so far.
 						totalReward += REWARD_COIN[index];
-						Func<string, string> action = (text) =>
+						Func<string, string> format = (text) =>
 						{
 							return "+" + text;
 						};
-						tk2dTextMeshEx.IncreaseNumberWithAnimation(coinText, totalReward, duration, action);
+						tk2dTextMeshEx.IncreaseNumberWithAnimation(coinText, totalReward, duration, format);
 					}
 					
 					BMSoundHelper.Play(string.Format("starAchieved{0}", index + 1));

@@ -116,17 +116,17 @@ public class CollectMission : MonoBehaviour
     /// </summary>
     void AlignCollectsAtCenter()
     {
-        bool visibledA = goA.activeSelf;
+        bool visibleA = goA.activeSelf;
         bool visibleB = goB.activeSelf;
 
-        if (visibledA && visibleB)
+        if (visibleA && visibleB)
         {
             goA.transform.localPosition = leftCollectPos;
             goB.transform.localPosition = RightCollectPos;
         }
         else
         {
-            GameObject target = visibledA ? goA : goB;
+            GameObject target = visibleA ? goA : goB;
             target.transform.localPosition = centerPos;
         }
     }

@@ -45,7 +45,7 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         Debugger.Assert(param is Data.Level, "ContinuePopupHandler.OnEnterPopup : Param is wrong.");
         Data.Level level = (Data.Level)param;
         // Title follows the recorded game-over reason; an unknown reason leaves it empty.
-        title.text = GetTileByFailReason(JMFUtils.WC.GameoverReason);
+        title.text = GetTitleByFailReason(JMFUtils.WC.GameoverReason);
         title.Commit();
         // The price shown here must use the same retryCount index as OnClickContinue, or the label
         // and the charge disagree.
@@ -193,7 +193,7 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
     /// <summary>
     /// Fills mission slots with goal progress; slot 0 is always score, the rest depend on the level
-    /// type. The fails array is checked per slot and really marks goals already met.
+    /// type. The met array marks, per slot, the goals already met.
     /// </summary>
     private void ArrangeMission(Data.Level level)
     {
@@ -203,12 +203,12 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
         // Sized 3 to match the mission slots; a level with more than two non-zero special-jewel
         // goals would overflow it and missions.
-        bool[] fails = new bool[3];
+        bool[] met = new bool[3];
 
         //For score
         missions[0].missionText.text = level.scoreToReach[0].ToString();
         missions[0].missionText.Commit();
-        fails[0] = JMFUtils.GM.score >= level.scoreToReach[0];
+        met[0] = JMFUtils.GM.score >= level.scoreToReach[0];
 
         if (level.isTimerGame)
         {
@@ -220,7 +220,7 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
             missions[1].missionText.text = string.Format("{0}/{1}", GameManager.ShadedCount, level.ShadeCount);
             missions[1].missionText.Commit();
 
-            fails[1] = GameManager.ShadedCount == 0;
+            met[1] = GameManager.ShadedCount == 0;
             ++missionCount;
         }
         else if (level.isClearChocolateGame)
@@ -229,7 +229,7 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
             missions[1].missionText.text = string.Format("{0}/{1}", Mathf.Min(level.SnowmanCount, SnowmanPanel.TotalCount), level.SnowmanCount);
             missions[1].missionText.Commit();
 
-            fails[1] = SnowmanPanel.TotalCount == 0;
+            met[1] = SnowmanPanel.TotalCount == 0;
             ++missionCount;
         }
         else if (level.isGetTypesGame)
@@ -245,7 +245,7 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
                 missions[missionCount].missionText.text = string.Format("{0}/{1}", level.numToGet[i] - JMFUtils.WC.remainNumToGet[i], level.numToGet[i]);
                 missions[missionCount].missionText.Commit();
 
-                fails[missionCount] = JMFUtils.WC.remainNumToGet[i] <= 0;
+                met[missionCount] = JMFUtils.WC.remainNumToGet[i] <= 0;
                 ++missionCount;
             }
         }
@@ -257,7 +257,7 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
                 missions[missionCount].missionText.text = string.Format("{0}/{1}", JMFUtils.WC.icePopCollected, level.icePop);
                 missions[missionCount].missionText.Commit();
 
-                fails[missionCount] = JMFUtils.WC.icePopCollected >= level.icePop;
+                met[missionCount] = JMFUtils.WC.icePopCollected >= level.icePop;
                 ++missionCount;
             }
 
@@ -267,7 +267,7 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
                 missions[missionCount].missionText.text = string.Format("{0}/{1}", JMFUtils.WC.icecreamConeCollected, level.icecreamCone);
                 missions[missionCount].missionText.Commit();
 
-                fails[missionCount] = JMFUtils.WC.icecreamConeCollected >= level.icecreamCone;
+                met[missionCount] = JMFUtils.WC.icecreamConeCollected >= level.icecreamCone;
                 ++missionCount;
             }
         }
@@ -282,7 +282,7 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
                 missions[missionCount].missionText.text = string.Format("{0}/{1}", JMFUtils.WC.specialJewelCollected[i], level.specialJewels[i]);
                 missions[missionCount].missionText.Commit();
 
-                fails[missionCount] = JMFUtils.WC.specialJewelCollected[i] >= level.specialJewels[i];
+                met[missionCount] = JMFUtils.WC.specialJewelCollected[i] >= level.specialJewels[i];
                 ++missionCount;
             }
         }
@@ -292,7 +292,7 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
             missions[1].missionText.text = string.Format("{0}/{1}", JMFUtils.GM.penguinMatchCount, level.numberOfPenguin);
             missions[1].missionText.Commit();
 
-            fails[1] = JMFUtils.GM.penguinMatchCount >= level.numberOfPenguin;
+            met[1] = JMFUtils.GM.penguinMatchCount >= level.numberOfPenguin;
             ++missionCount;
         }
         else if (level.isYetiGame)
@@ -301,7 +301,7 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
             missions[1].missionText.text = string.Format("{0}/{1}", level.yetiHealth - JMFUtils.WC.yetiHealth, level.yetiHealth);
             missions[1].missionText.Commit();
 
-            fails[1] = JMFUtils.WC.yetiHealth <= 0;
+            met[1] = JMFUtils.WC.yetiHealth <= 0;
             ++missionCount;
         }
 
@@ -310,7 +310,7 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
         {
             missions[i].gameObject.SetActive(i < missionCount);
             missions[i].transform.localPosition = new Vector3(TARGET_POS[missionCount - 1, i], 0.3f, 0);
-            missions[i].check.SetActive(fails[i]);
+            missions[i].check.SetActive(met[i]);
         }
     }
 
@@ -391,7 +391,7 @@ public class ContinuePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
     /// <summary>
     /// Maps the game-over reason to the popup title; unknown reasons log and return an empty title.
     /// </summary>
-    private string GetTileByFailReason(GAMEOVER_REASON reason)
+    private string GetTitleByFailReason(GAMEOVER_REASON reason)
     {
         switch (reason)
         {

@@ -135,7 +135,7 @@ public class FBIInviteFriendsPopupHandler : MonoBehaviour, IHandlerBase, IPopupW
 		for (int i = 0; i < friendList.Count; ++i)
 		{
 			float xPos = (i % 2 == 0) ? AXIS_XPOS_L : AXIS_XPOS_R;
-			float yPos = -(((int)(i / 2)) * CARD_GAP_Y) + CARD_GAP_Y_OFFSET;
+			float yPos = -((i / 2) * CARD_GAP_Y) + CARD_GAP_Y_OFFSET;
 
 			friendList[i].transform.localPosition = new Vector3(xPos, yPos, CARD_GAP_Y_OFFSET);
 		}

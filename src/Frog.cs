@@ -36,7 +36,7 @@ public class Frog : Block
 
             // FrogBoard is null unless the frog's board is filled and holds a FrogPiece.
             // Everything below reads through it.
-            if ((frogInfo.pd as FrogPiece) is FrogPiece == false)
+            if ((frogInfo.pd is FrogPiece) == false)
                 return null;
 
             return JMFUtils.GM[Current.PT.PT];

@@ -16,7 +16,7 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
     /// Number of levels in each area, in order; an area's first index is the sum of those before it
     /// (0, 30, 70).
     /// </summary>
-    static int[] areaIndicese = { 30, 30, 40 };
+    static int[] areaLevelCounts = { 30, 30, 40 };
 
     public bool isEditorMode = false;
 
@@ -42,7 +42,7 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
         int cursor = 0;
         float y = 0;
-        for (int j = 0; j < areaIndicese.Length; ++j)
+        for (int j = 0; j < areaLevelCounts.Length; ++j)
         {
             var title = BMPool.GetItem<AreaTitle>("AreaTitle", scrollArea.contentContainer.transform);
             title.transform.localPosition = Vector3.down * y;
@@ -65,11 +65,11 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
             if (DataContainer<Data.Root>.Data.LevelCount <= cursor)
             {
-                cursor += areaIndicese[j];
+                cursor += areaLevelCounts[j];
             }
             else
             {
-                for (int i = 0; i < areaIndicese[j]; ++i)
+                for (int i = 0; i < areaLevelCounts[j]; ++i)
                 {
                     int index = cursor + i;
                     if (index >= DataContainer<Data.Root>.Data.LevelCount)
@@ -92,7 +92,7 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
                 // Adds the height of the area's last, possibly partial, row.
                 y += LevelItem.ItemBounds.size.y + margin.y;
-                cursor += areaIndicese[j];
+                cursor += areaLevelCounts[j];
             }
         }
 
@@ -116,15 +116,13 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
                 break;
             
             case 30:
-                Vector3 titlePos_0 = titles[1].transform.localPosition;
-                dest = Mathf.Abs(titlePos_0.y);
+                dest = Mathf.Abs(titles[1].transform.localPosition.y);
                 break;
 
             // Case 60 still scrolls to the third title although that area starts at level 70 by
             // the area sizes.
             case 60:
-                Vector3 titlePos_1 = titles[2].transform.localPosition;
-                dest = Mathf.Abs(titlePos_1.y);
+                dest = Mathf.Abs(titles[2].transform.localPosition.y);
                 break;
 
             default:

@@ -35,11 +35,11 @@ public class MainSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
         {
             // Reads CurrentPlan again rather than the cached plan, though both come from the same
             // planner.
-            var departure = PriveLio.Store.PromotionPlanner.CurrentPlan.EndsAfter;
-            if (departure.Days > 0)
-                saleTimer.text = departure.Days + " Days";
+            var timeLeft = PriveLio.Store.PromotionPlanner.CurrentPlan.EndsAfter;
+            if (timeLeft.Days > 0)
+                saleTimer.text = timeLeft.Days + " Days";
             else
-                saleTimer.text = string.Format("{0:D2}:{1:D2}:{2:D2}", departure.Hours, departure.Minutes, departure.Seconds);
+                saleTimer.text = string.Format("{0:D2}:{1:D2}:{2:D2}", timeLeft.Hours, timeLeft.Minutes, timeLeft.Seconds);
         }
         else if(plan != null)
         {
@@ -174,9 +174,9 @@ public class MainSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
     void UpdateCoin()
     {
-        int num = PriveLio.Wallet.GetItemCount("coin");
+        int coinCount = PriveLio.Wallet.GetItemCount("coin");
         // Groups thousands, for example 12345 shows as 12,345, and zero shows as 0.
-        coin.text = string.Format("{0:#,###0}", num);
+        coin.text = string.Format("{0:#,###0}", coinCount);
         coin.Commit();
     }
 

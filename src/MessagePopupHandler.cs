@@ -24,23 +24,23 @@ public class MessagePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	{
 		BMSoundHelper.Play("popup");
 		// The param needs at least four comma-separated fields, and none may contain a comma.
-		string[] str = ((string)param).Split(',');
+		string[] fields = ((string)param).Split(',');
 
-		type = str[3];
+		type = fields[3];
 
 		// "ENOUGH" uses the single-button layout; any other type uses the two-button layout and
 		// ignores field 2.
 		if (type == "ENOUGH") {
 			mono.SetActive (true);
 			duo.SetActive (false);
-			txtTitle.text = str [0];
-			txtContent.text = str [1];
-			txtButton.text = str [2];
+			txtTitle.text = fields [0];
+			txtContent.text = fields [1];
+			txtButton.text = fields [2];
 		} else {
 			mono.SetActive (false);
 			duo.SetActive (true);
-			txtTitle.text = str [0];
-			txtContent2.text = str [1];
+			txtTitle.text = fields [0];
+			txtContent2.text = fields [1];
 		}
 	}
 

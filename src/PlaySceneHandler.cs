@@ -103,7 +103,7 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
         JMFUtils.GM.retryCount = 0;
     	TutorialOverlayHandler.Deactivate();
 		// Yeti.Current is checked first because it may be null when the level had no yeti.
-		if ((Yeti.Current != null)) Yeti.Current.Recycle();
+		if (Yeti.Current != null) Yeti.Current.Recycle();
     }
 
     /// <summary>
@@ -1018,27 +1018,27 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		}
 		
 		string key = DataContainer<Root>.Data.currentTheme.name + currentLevel.Index;
-        List<int> nameList = null;
+        List<int> usedSeeds = null;
 
         BMTool.Seed = UnityEngine.Random.Range(0, 100);
         if (usedSeedDict.ContainsKey(key))
         {
-            nameList = usedSeedDict[key];
-            if(nameList.Count >= 100) {
-                nameList.Clear();
+            usedSeeds = usedSeedDict[key];
+            if(usedSeeds.Count >= 100) {
+                usedSeeds.Clear();
             }
-            while (nameList.Contains(BMTool.Seed))
+            while (usedSeeds.Contains(BMTool.Seed))
             {
                 BMTool.Seed = UnityEngine.Random.Range(0, 100);
             }
         }
         else
         {
-            nameList = new List<int>();
-            usedSeedDict.Add(key, nameList);
+            usedSeeds = new List<int>();
+            usedSeedDict.Add(key, usedSeeds);
         }
 
         currentSeed = BMTool.Seed;
-        nameList.Add(BMTool.Seed);
+        usedSeeds.Add(BMTool.Seed);
     }
 }

@@ -100,9 +100,9 @@ public class SettingPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 
 	private void ShowCurrentVersion()
 	{
-		string countryName = "CURRENT VERSION\n";
+		string versionPrefix = "CURRENT VERSION\n";
 
-		currentVersionLabel.text =  countryName + PriveLio.NativeInterface.GetBundleVersion();
+		currentVersionLabel.text =  versionPrefix + PriveLio.NativeInterface.GetBundleVersion();
 		currentVersionLabel.Commit();
 	}
 }

@@ -26,14 +26,14 @@ public class ShadeMission : MonoBehaviour {
 	}
 
 	private void OnChangeRemainShade(){
-		var jergahCount = GameManager.ShadedCount;
+		var shadedCount = GameManager.ShadedCount;
 
-		textMesh.text = jergahCount.ToString();
+		textMesh.text = shadedCount.ToString();
 		textMesh.Commit();
 		AnimateGain(textMesh.gameObject);
 
 		// At zero the number is swapped for the complete icon.
-		if(jergahCount <= 0) { // 모든 장애물 제거 완료
+		if(shadedCount <= 0) { // 모든 장애물 제거 완료
 			completeIcon.gameObject.SetActive(true);
 			textMesh.gameObject.SetActive(false);
 			AnimateGain(completeIcon.gameObject);

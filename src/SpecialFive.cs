@@ -71,7 +71,7 @@ public class SpecialFive : PieceDefinition
             {
                 if (b.pd is NormalPiece)
                 {
-                    PieceDefinition kind = bomb ? (PieceDefinition)GM.GetPieceType<BombPiece>()
+                    PieceDefinition kind = bomb ? GM.GetPieceType<BombPiece>()
                         : BMTool.Rand(0, 2) == 0 ? (PieceDefinition)GM.GetPieceType<HorizontalPiece>() : GM.GetPieceType<VerticalPiece>();
                     b.convertToSpecialNoDestroy(kind, b.piece.slotNum);
                 }

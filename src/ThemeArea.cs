@@ -49,9 +49,9 @@ public class ThemeArea : MonoBehaviour {
 				boxCollider.enabled = true;
 			}
 			else {
-				var prevThemeRequireLevelCount = GetRequireLevelCount(area - 1);
+				var prevAreaRequireLevelCount = GetRequireLevelCount(area - 1);
 				// Later areas open only once the previous area's level count has been cleared.
-				if(theme.ClearedLevelCount >= prevThemeRequireLevelCount) {
+				if(theme.ClearedLevelCount >= prevAreaRequireLevelCount) {
 					buttonImage.spriteName = "btn_episode_open" + ((int)area + 1).ToString();
 					boxCollider.enabled = true;
 				}

@@ -184,7 +184,7 @@ public class ThemePage : MonoBehaviour {
 		particle.SetActive(true);
 		
 		// White with zero alpha, so the tweens fade out without changing hue.
-		Color blackColor = new Color(1, 1, 1, 0);
+		Color clearWhite = new Color(1, 1, 1, 0);
 		Scene.Lock();
 
 		Sequence seq = DOTween.Sequence();
@@ -193,15 +193,15 @@ public class ThemePage : MonoBehaviour {
 
 		seq.Insert(0, DOTween.To(()=>{
 			return infoBG.color;
-		}, x=> { infoBG.color = x;}, blackColor, 0.5f).SetEase(Ease.Linear));
+		}, x=> { infoBG.color = x;}, clearWhite, 0.5f).SetEase(Ease.Linear));
 
 		seq.Insert(0, DOTween.To(()=>{
 			return requireStar.color;
-		}, x=> { requireStar.color = x;}, blackColor, 0.5f).SetEase(Ease.Linear));
+		}, x=> { requireStar.color = x;}, clearWhite, 0.5f).SetEase(Ease.Linear));
 
 		seq.Insert(0, DOTween.To(()=>{
 			return requireCoin.color;
-		}, x=> { requireCoin.color = x;}, blackColor, 0.5f).SetEase(Ease.Linear));
+		}, x=> { requireCoin.color = x;}, clearWhite, 0.5f).SetEase(Ease.Linear));
 
 		// The page is redrawn as opened only after the fade, and then input is released.
 		seq.OnComplete(()=>{
